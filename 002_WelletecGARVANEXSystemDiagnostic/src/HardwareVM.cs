@@ -1,0 +1,12 @@
+namespace Welletec.GARVANEX.SystemDiagnosticDesktop
+{
+    /// <summary>
+    /// Holds no state or members of its own.
+    /// </summary>
+    public class HardwareVM
+    {
+        public HardwareVM()
+        {
+        }
+    }
+}

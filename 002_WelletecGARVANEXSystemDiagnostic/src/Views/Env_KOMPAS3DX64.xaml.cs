@@ -1,0 +1,25 @@
+using Welletec.GARVANEX.SystemDiagnostic;
+using Welletec.GARVANEX.SystemDiagnosticDesktop.CustomElements;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Win32;
+using System.Windows;
+
+namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
+{
+    /// <summary>
+    /// Registry tab for KOMPAS3DX64RegistryVM. Layout and behaviour come from RegistryTab.
+    /// </summary>
+    public class Env_KOMPAS3DX64 : RegistryTab
+    {
+        public Env_KOMPAS3DX64()
+        {
+            InitializeComponent();
+            // Resolved from the DI container. If it is not registered this is null, and ViewModel
+            // then returns null.
+            this.DataContext = App.Current.Services.GetService<KOMPAS3DX64RegistryVM>();
+        }
+
+        public KOMPAS3DX64RegistryVM ViewModel => (KOMPAS3DX64RegistryVM)this.DataContext;
+
+    }
+}
