@@ -32,9 +32,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
         // Переменные-интерфейсы
         #region Interface variables
-        public static Id_Id_Section ID1;
-        public static Id_Id_Section ID2;
-
         public static OS_CommonInformation_Section OS_Com1;
         public static OS_CommonInformation_Section OS_Com2;
 
@@ -186,7 +183,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         {
             // Reads only the invariant-culture resource set (createIfNotExists true, tryParents
             // false), so assemblies embedded under a specific culture are not searched.
-            System.Resources.ResourceSet resources = Properties.Resources.ResourceManager.GetResourceSet(System.Globalization.CultureInfo.InvariantCulture, true, false);
+            System.Resources.ResourceSet resources = SystemDiagnosticComparer.Properties.Resources.ResourceManager.GetResourceSet(System.Globalization.CultureInfo.InvariantCulture, true, false);
             foreach (DictionaryEntry resource in resources)
             {
                 // Matches the simple assembly name with dots turned into underscores, or the same
@@ -207,49 +204,22 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         private void ComparerStartup(object sender, StartupEventArgs e)
         {
             //Задний подготовщик: загрузка отчетов в память
+            // The compare control is shown in the program's own host window.
+            UserControlWindow window = new UserControlWindow();
+            window.Title = "Сравнение отчетов диагностической информации";
             if (e.Args.Length != 0)
             {
                 // Only the first argument is used, and it always fills the first side. Any further
                 // arguments are ignored.
                 string path1 = e.Args[0];
 
-                var cv = (App.Current.MainWindow as MainWindow);
-
-                // Every section below is built with null-conditional access, so a null report or a
-                // missing part gives each section a null source instead of throwing here.
-                Report1 = XmlReport.GetReportFromFile(path1);
-                ID1 = new Id_Id_Section(Report1?.Identification);
-                OS_Com1 = new OS_CommonInformation_Section(Report1?.OperatingSystem?.CommonInformation);
-                OS_Net1 = new OS_NetFX_Section(Report1?.OperatingSystem?.MicrosoftNet);
-                OS_Upd1 = new OS_WindowsUpdates_Section(Report1?.OperatingSystem?.WindowsUpdates);
-                Env_Var1 = new Env_Variables_Section(Report1?.Environment?.Variables);
-                Env_Proc1 = new Env_Processes_Section(Report1?.Environment?.Processes);
-                Env_Serv1 = new Env_Services_Section(Report1?.Environment?.Services);
-                Env_Prod1 = new Env_InstalledProducts_Section(Report1?.Environment?.InstalledProducts);
-                Env_Net1 = new Env_Networks_Section(Report1?.Environment?.Networks);
-                Env_K641 = new Env_Registry_Section(Report1?.Environment?.KOMPAS3DX64);
-                Env_K861 = new Env_Registry_Section(Report1?.Environment?.KOMPAS3DX86);
-                Env_Reg1 = new Env_Registry_Section(Report1?.Environment?.Registry);
-                Hard_Base1 = new Hard_BaseBoard_Section(Report1?.Hardware?.BaseBoard);
-                Hard_BIOS1 = new Hard_BIOS_Section(Report1?.Hardware?.BIOS);
-                Hard_Proc1 = new Hard_Processors_Section(Report1?.Hardware?.Processors);
-                Hard_Mem1 = new Hard_Memory_Section(Report1?.Hardware?.Memory);
-                Hard_Vid1 = new Hard_VideoControllers_Section(Report1?.Hardware?.VideoControllers);
-                Hard_Print1 = new Hard_Printers_Section(Report1?.Hardware?.Printers);
-                Hard_Drive1 = new Hard_Drives_Section(Report1?.Hardware?.HardDrives);
-                Hard_DxD1 = new Hard_DxDiag_Section(Report1?.Hardware?.DxDiag);
-                Hard_Mon1 = new Hard_Monitors_Section(Report1?.Hardware?.Monitors);
-                User1 = new User_User_Section(Report1?.User);
-                File_File1 = new FileSystem_Section(Report1?.FileSystem);
-                File_Sys1 = new EventLog_Section(Report1?.FileSystemSystemLogs);
-
-                // Set only after all first-side sections exist, marking the first side as loaded.
-                switch1 = true;
-                // Name1 is set last, so listeners to PropertyChanged on Name1 see the sections
-                // already built.
-                Name1 = path1;
+                window.userContentControl.Content = new UserControlCompareWindow(path1);
             }
-
+            else
+            {
+                window.userContentControl.Content = new UserControlCompareWindow();
+            }
+            window.Show();
         }
         #endregion
 
@@ -277,10 +247,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.ServiceNotification);
             // Marks the exception as handled so the application keeps running after the dialog.
             e.Handled = true;
-            // Shuts down only when a MainWindow named "CompareWindow" is open and has a zero
-            // render size, meaning it was never laid out, so there is no window left to continue
-            // in.
-            if (MainWindow != null && App.IsWindowOpen<MainWindow>("CompareWindow") && MainWindow.RenderSize.Height == 0 && MainWindow.RenderSize.Width == 0)
+            // Shuts down only when the compare window is open and has a zero render size, meaning
+            // it was never laid out, so there is no window left to continue in.
+            if (MainWindow != null && App.IsWindowOpen<UserControlWindow>() && MainWindow.RenderSize.Height == 0 && MainWindow.RenderSize.Width == 0)
                 App.Current.Shutdown();
         }
     }

@@ -84,6 +84,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                                 file1Name = parametr;
                                 //загружаю файл
                                 userControl.comparer.Report1 = XmlReport.GetReportFromFile(file1Name);
+                                userControl.comparer.Report1.SetInformator(uCtrl.comparer.informator1);
                                 //мой код конец
                             }
                             catch (Exception exc)
@@ -231,8 +232,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                                 //загружаю файл
                                 userControl.comparer.Report2 = XmlReport.GetReportFromFile(file2Name);
                                 // Attached only after GetReportFromFile returns, so informator2
-                                // gets no progress from the load itself; the first worker has no
-                                // such call.
+                                // gets no progress from the load itself.
                                 userControl.comparer.Report2.SetInformator(uCtrl.comparer.informator2);
                                 //мой код конец
                             }

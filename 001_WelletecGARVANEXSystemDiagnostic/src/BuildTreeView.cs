@@ -6,7 +6,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         /// ParentTree is used through dynamic and needs an Add method taking a TreeViewModel, or a
         /// runtime binder error is thrown.
         /// </summary>
-        public static TreeViewModel BuildPropertyItem(object ParentTree, string Header, object context, bool IsExpanded, bool fundamental = false)
+        public static TreeViewModel BuildPropertyItem(object ParentTree, string Header, object context, bool IsExpanded = true, bool fundamental = false)
         {
             // base item
             TreeViewModel baseItem = new TreeViewModel(Header, itemDestination.CONTEXT_HEADER_BASE) { IsExpanded = IsExpanded, Fundamental = fundamental };

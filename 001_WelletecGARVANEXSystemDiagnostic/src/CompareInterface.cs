@@ -32,7 +32,19 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         /// <summary>
         /// Property value
         /// </summary>
-        propertyValue = 3
+        propertyValue = 3,
+
+        // Имена ролей, под которыми страницы секций строят свои узлы
+        Header = root,
+        Left = element,
+        intermediate = element,
+        TreeItem = element,
+        HEADER_HEADER = element,
+        Value = element,
+        CONTEXT_HEADER_BASE = propertyHeader,
+        border = propertyHeader,
+        CONTEXT_TEXT = propertyValue,
+        leaf = propertyValue
     }
 
     /// <summary>

@@ -312,6 +312,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
 
         /// <summary>
+        /// Искать шаблон как одну фразу
+        /// </summary>
+        public bool SearchPhrase { get; set; }
+
+        /// <summary>
         /// This stays empty while search is inactive, even if SearchPattern holds text, so sections
         /// never highlight with a pattern that was typed but not started.
         /// </summary>
@@ -358,7 +363,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 OnPropertyChanged("SearchResultVisibility");
 
 
-                Hard_Vid1?.OnPropertyChanged("SearchString");
+                OS_FWall1?.OnPropertyChanged("SearchString");
+                Env_Lic1?.OnPropertyChanged("SearchString");
 
                 ID_Com1?.OnPropertyChanged("SearchString");
                 ID_QUser1?.OnPropertyChanged("SearchString");
@@ -391,7 +397,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 File_File1?.OnPropertyChanged("SearchString");
                 File_Sys1?.OnPropertyChanged("SearchString");
 
-                Hard_Vid2?.OnPropertyChanged("SearchString");
+                OS_FWall2?.OnPropertyChanged("SearchString");
+                Env_Lic2?.OnPropertyChanged("SearchString");
 
                 ID_Com2?.OnPropertyChanged("SearchString");
                 ID_QUser2?.OnPropertyChanged("SearchString");
@@ -517,6 +524,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             OS_Com1 = null; OS_Com2 = null;
             OS_Net1 = null; OS_Net2 = null;
             OS_Upd1 = null; OS_Upd2 = null;
+            OS_FWall1 = null; OS_FWall2 = null;
 
             Env_Var1 = null; Env_Var2 = null;
             Env_Proc1 = null; Env_Proc2 = null;
@@ -526,6 +534,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             Env_K641 = null; Env_K642 = null;
             Env_K861 = null; Env_K862 = null;
             Env_Reg1 = null; Env_Reg2 = null;
+            Env_Lic1 = null; Env_Lic2 = null;
 
             Hard_Base1 = null; Hard_Base2 = null;
             Hard_BIOS1 = null; Hard_BIOS2 = null;
@@ -566,8 +575,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 Report1     = SysDiag.XmlReport.GetReportFromFile(filePath);
                 Report1.SetInformator(informator1);
 
-                ID_Com1 = (new Id_Id_Common_Section(this, Report1?.Identification.IdentificationCommonInformation, Report1?.User));
-                ID_QUser1 = (new Id_Id_QUsers_Section(this, Report1?.Identification.QUsers, Report1?.User));
+                ID_Com1 = (new Id_Id_Common_Section(this, Report1?.Identification?.IdentificationCommonInformation, Report1?.User));
+                ID_QUser1 = (new Id_Id_QUsers_Section(this, Report1?.Identification?.QUsers, Report1?.User));
                 
                 OS_Com1 = (new OS_CommonInformation_Section(this, Report1?.OperatingSystem?.CommonInformation));
                 OS_Net1 = (new OS_NetFX_Section(this, Report1?.OperatingSystem?.MicrosoftNet));

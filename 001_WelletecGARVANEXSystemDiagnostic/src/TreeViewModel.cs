@@ -37,10 +37,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         public TreeViewModel Parent { get; set; }
         public Brush Background
         {
-            // The colour depends on Tint alone. Any unlisted value falls back to the not-compared
-            // brush.
+            // A brush set directly is shown until the next tint; otherwise the colour depends on
+            // Tint. Any unlisted value falls back to the not-compared brush.
             get
             {
+                if (background != null) return background;
                 if (tint == compareResult.noCompared) return Comparer.noComparedBrush;
                 else if (tint == compareResult.eqv) return Comparer.eqvBrush;
                 else if (tint == compareResult.noEqv) return Comparer.noEqvBrush;
@@ -51,6 +52,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             {
                 if (background == value) return;
                 background = value;
+                OnPropertyChanged("Background");
             }
 
         }
@@ -103,6 +105,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             {
                 if (tint == value) return;
                 tint = value;
+                // A new tint takes over from a brush set directly through Background.
+                background = null;
                 if (PropertyChanged != null)
                 {
                     // Background is computed from tint, so its binding must be refreshed as well.
@@ -154,7 +158,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 searchSuit = value;
                 if (PropertyChanged != null)
                 {
-                    PropertyChanged(this, new PropertyChangedEventArgs("searchSuit"));
+                    PropertyChanged(this, new PropertyChangedEventArgs("SearchSuit"));
                     // BorderBrush and BorderThickness are derived from this flag, so they are
                     // re-announced.
                     PropertyChanged(this, new PropertyChangedEventArgs("BorderBrush"));

@@ -35,11 +35,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             // entries from a previously loaded report would remain mixed in with the new ones.
             ResetLeft();
             StatusReportText("Выполняется построение разделов первого отчета...");
-            Comparer.ID_Com1 = new Id.Id_Id_Common_Section(comparer, comparer?.Report1?.Identification.IdentificationCommonInformation, comparer?.Report1?.User);
-            Comparer.ID_QUser1 = new Id.Id_Id_QUsers_Section(comparer,comparer?.Report1?.Identification.QUsers, null);
+            Comparer.ID_Com1 = new Id.Id_Id_Common_Section(comparer, comparer?.Report1?.Identification?.IdentificationCommonInformation, comparer?.Report1?.User);
+            Comparer.ID_QUser1 = new Id.Id_Id_QUsers_Section(comparer,comparer?.Report1?.Identification?.QUsers, null);
             Comparer.OS_Com1 = new OS.OS_CommonInformation_Section(comparer,comparer.Report1?.OperatingSystem?.CommonInformation);
             Comparer.OS_Net1 = new OS.OS_NetFX_Section(comparer, comparer.Report1?.OperatingSystem?.MicrosoftNet);
-            Comparer.OS_FWall1 = new OS.OS_FireWall_Section(comparer,comparer?.Report1?.OperatingSystem.FireWallInfoProfiles);
+            Comparer.OS_FWall1 = new OS.OS_FireWall_Section(comparer,comparer?.Report1?.OperatingSystem?.FireWallInfoProfiles);
             Comparer.OS_Upd1 = new OS.OS_WindowsUpdates_Section(comparer, comparer.Report1?.OperatingSystem?.WindowsUpdates);
             Comparer.Env_Var1 = new Env.Env_Variables_Section(comparer, comparer.Report1?.Environment?.Variables);
             Comparer.Env_Proc1 = new Env.Env_Processes_Section(comparer, comparer.Report1?.Environment?.Processes);
@@ -159,8 +159,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             int idx = 0;
             ResetRight();
             StatusReportText("Выполняется построение разделов второго отчета...");
-            Comparer.ID_Com2 = new Id.Id_Id_Common_Section(comparer, comparer?.Report2?.Identification.IdentificationCommonInformation, comparer?.Report2?.User);
-            Comparer.ID_QUser2 = new Id.Id_Id_QUsers_Section(comparer, comparer?.Report2?.Identification.QUsers, null);
+            Comparer.ID_Com2 = new Id.Id_Id_Common_Section(comparer, comparer?.Report2?.Identification?.IdentificationCommonInformation, comparer?.Report2?.User);
+            Comparer.ID_QUser2 = new Id.Id_Id_QUsers_Section(comparer, comparer?.Report2?.Identification?.QUsers, null);
             Comparer.OS_Com2 = new OS.OS_CommonInformation_Section(comparer, comparer.Report2?.OperatingSystem?.CommonInformation);
             Comparer.OS_Net2 = new OS.OS_NetFX_Section(comparer, comparer.Report2?.OperatingSystem?.MicrosoftNet);
             Comparer.OS_Upd2 = new OS.OS_WindowsUpdates_Section(comparer, comparer.Report2?.OperatingSystem?.WindowsUpdates);

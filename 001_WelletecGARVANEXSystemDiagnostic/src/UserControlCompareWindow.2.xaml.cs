@@ -27,17 +27,17 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             // The identification item is painted from the common information together with the
             // user of each report.
             PaintTreeViewItem(
-                report1?.Identification.IdentificationCommonInformation,
+                report1?.Identification?.IdentificationCommonInformation,
                 report1?.User,
-                report2?.Identification.IdentificationCommonInformation,
+                report2?.Identification?.IdentificationCommonInformation,
                 report2?.User,
                 IDItem.Name);
 
             // Both sides are sorted by the same key before painting, so the two lists reach the
             // comparison in the same order whatever order each report stored them in.
             PaintTreeViewItem(
-                report1?.Identification.QUsers.OrderBy(c => c.UserName).ToList(),
-                report2?.Identification.QUsers.OrderBy(c => c.UserName).ToList(),
+                report1?.Identification?.QUsers?.OrderBy(c => c.UserName).ToList(),
+                report2?.Identification?.QUsers?.OrderBy(c => c.UserName).ToList(),
                 IDQUserItem.Name);
 
             PaintTreeViewItem(report1?.OperatingSystem, report2?.OperatingSystem, OSItem.Name);
@@ -48,19 +48,19 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 CommonItem.Name);
 
             PaintTreeViewItem(
-                report1?.OperatingSystem?.MicrosoftNet.OrderBy(c => c.Name).ToList(),
-                report2?.OperatingSystem?.MicrosoftNet.OrderBy(c => c.Name).ToList(),
+                report1?.OperatingSystem?.MicrosoftNet?.OrderBy(c => c.Name).ToList(),
+                report2?.OperatingSystem?.MicrosoftNet?.OrderBy(c => c.Name).ToList(),
                 NetFXItem.Name);
 
             PaintTreeViewItem(
-                report1?.OperatingSystem?.WindowsUpdates.OrderBy(c => c.Name).ToList(),
-                report2?.OperatingSystem?.WindowsUpdates.OrderBy(c => c.Name).ToList(),
+                report1?.OperatingSystem?.WindowsUpdates?.OrderBy(c => c.Name).ToList(),
+                report2?.OperatingSystem?.WindowsUpdates?.OrderBy(c => c.Name).ToList(),
                 UpdatesItem.Name);
 
             // Firewall profiles are sorted by ProfileType, not by name like most other lists.
             PaintTreeViewItem(
-                report1?.OperatingSystem?.FireWallInfoProfiles.OrderBy(c => c.ProfileType).ToList(),
-                report2?.OperatingSystem?.FireWallInfoProfiles.OrderBy(c => c.ProfileType).ToList(),
+                report1?.OperatingSystem?.FireWallInfoProfiles?.OrderBy(c => c.ProfileType).ToList(),
+                report2?.OperatingSystem?.FireWallInfoProfiles?.OrderBy(c => c.ProfileType).ToList(),
                 FireWall.Name);
 
             PaintTreeViewItem(report1?.Environment, report2?.Environment, ENVItem.Name);
@@ -95,6 +95,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
             PaintTreeViewItem(report1?.Environment?.Registry, report2?.Environment?.Registry,
               RegistryItem.Name);
+
+            PaintTreeViewItem(report1?.Environment?.LicenseSystem, report2?.Environment?.LicenseSystem,
+              LicenseItem.Name);
 
             PaintTreeViewItem(report1?.Hardware, report2?.Hardware, HardItem.Name);
 

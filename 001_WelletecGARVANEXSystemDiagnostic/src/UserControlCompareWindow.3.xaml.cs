@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
 using Welletec.GARVANEX.SystemDiagnosticComparer.Sections;
-using Welletec.GARVANEX.SystemDiagnosticComparer.Events;
 using Welletec.GARVANEX.SystemDiagnostic;
 using NLog;
 
@@ -26,7 +25,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             if(o2 == null)
             {
                 i.SectionIndex = 0;
-                Sections1.Add(i);
+                Sections2.Add(i);
             }
             else
             {
@@ -38,7 +37,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 foreach(var o in ((dynamic)o2).SectionTree)
                 {
                     var tvm = (TreeViewModel)o;
-                    IndexList2.AddRange(BuildIndexList(tvm, str, ref idx, i.SectionIndex));
+                    IndexList2.AddRange(BuildIndexList(tvm, str, ref idx, i.SectionIndex, null));
                 }
                 if(o22 != null)
                 {
@@ -47,7 +46,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     foreach(var o2r in ((dynamic)o22).SectionTree)
                     {
                         var tvm = (TreeViewModel)o2r;
-                        IndexList2.AddRange(BuildIndexList(tvm, str, ref idx, i.SectionIndex));
+                        IndexList2.AddRange(BuildIndexList(tvm, str, ref idx, i.SectionIndex, null));
                     }
                 }
             }

@@ -7,10 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using NLog;
 using System.Windows.Input;
-using Welletec.GARVANEX.SystemDiagnostic.ProtocolReaders;
-using Welletec.GARVANEX.SystemDiagnostic.Components.ProtocolItems;
 using static Welletec.GARVANEX.SystemDiagnosticComparer.Comparer;
-using static Welletec.GARVANEX.SystemDiagnosticComparer.MainWindow;
 using DataGridRow = System.Windows.Controls.DataGridRow;
 
 

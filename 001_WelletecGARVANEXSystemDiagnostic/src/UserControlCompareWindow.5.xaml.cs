@@ -4,9 +4,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 {
     public partial class UserControlCompareWindow : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector
     {
-        public Comparer comparer;
-        internal System.Windows.Controls.TreeView SelectionTree;
-
         /// <summary>
         /// Runs only when the second report is switched on. It needs a selected section in
         /// SelectionTree; otherwise the cast Header access throws. As an async void handler, its
@@ -18,7 +15,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             if (Comparer.switch2)
             {
                 // сбросить ограничения поиска
-                RestoreLeftExecuted(sender, e);
+                RestoreRightExecuted(sender, e);
                 // получить выделенную в дереве секцию
                 var sectionName = (SelectionTree.SelectedItem as System.Windows.Controls.TreeViewItem).Header.ToString();
                 // получить выделенную секцию второго отчета
@@ -101,11 +98,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     });
 
                 });
-                // For the second report, only the tree items are made visible again; the section's
-                // tvItem is not touched, unlike in the first report.
+                // The second report shares the section tree items with the first, and they are
+                // shown again here too, for the case that only the second report is loaded.
                 Sections2?.ForEach(v =>
                 {
                      v.SearchSuit = false; v.IsFiltered = false;
+                     v.tvItem.Visibility = System.Windows.Visibility.Visible;
                      v.tvaList.ForEach(tva =>
                      {
                          tva.item.SearchSuit = false;
@@ -172,6 +170,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             {
                 IndexList1?.ForEach(c => {c.SearchSuit = false; c.SearchAncestorSuit = false;});
                 IndexList2?.ForEach(c => { c.SearchSuit = false; c.SearchAncestorSuit = false; });
+                comparer.SearchTotal = 0;
 
                 // Section visibility from an earlier search is reset before the new one, so a
                 // previous filter cannot hide the sections.
@@ -184,14 +183,15 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     if (comparer.SearchSectionOnly != "")
                     {
                         // найти секцию
-                        IndexSection searchSection = Enumerable.First(Sections1.Where(v => v.Name == sectionName));
+                        IndexSection searchSection = Sections1.FirstOrDefault(v => v.Name == sectionName);
                         // With SearchPhrase on, the whole pattern is passed as a phrase; otherwise
                         // null is passed and only the pattern argument is used.
                         CheckSearchItems(1, searchSection, (comparer.SearchPhrase ? searchPatternUp : null), searchPatternUp, ref srcList);
+                        CheckSearchItems(2, Sections2.FirstOrDefault(v => v.Name == sectionName), (comparer.SearchPhrase ? searchPatternUp : null), searchPatternUp, ref srcList);
                     }
                     else
                     {
-                        Sections2?.ForEach(v => CheckSearchItems(1, v, (comparer.SearchPhrase ? searchPatternUp : null), searchPatternUp, ref srcList));
+                        Sections2?.ForEach(v => CheckSearchItems(2, v, (comparer.SearchPhrase ? searchPatternUp : null), searchPatternUp, ref srcList));
 
                         Sections1?.ForEach(v => CheckSearchItems(1, v, (comparer.SearchPhrase ? searchPatternUp : null), searchPatternUp, ref srcList));
                     }
@@ -236,10 +236,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
                         if (Comparer.switch2)
                             Sections2?.Where(v => v.SearchSuit == false).ToList().ForEach(vv => vv.tvItem.Visibility = System.Windows.Visibility.Collapsed);
+                        // Both reports share the tree items, so a section found in either report stays visible.
+                        Sections1.Concat(Sections2).Where(v => v.SearchSuit).ToList().ForEach(vv => vv.tvItem.Visibility = System.Windows.Visibility.Visible);
 
-                        // First throws if no section in the first report has the selected name.
+                        // First throws if no section in either report has the selected name.
                         // The catch below logs that error and reports it in the status line.
-                        var curSec = Enumerable.First(Sections1.Where(c => c.Name == sectionName));
+                        var curSec = Enumerable.First(Sections1.Concat(Sections2).Where(c => c.Name == sectionName));
                         // если в выбранной секции ничего не найдено будем выбирать первую попавшуюся секцию, в которой найдено
                         if (!curSec.SearchSuit)
                         {
@@ -270,6 +272,35 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 WaitCursor(false);
                 Welletec.GARVANEX.SystemDiagnostic.ReportLogger.SendLogMessage(this.GetType().Name + ": " + ex.Message + "\r\n" + ex.StackTrace + "\r\n", Welletec.GARVANEX.SystemDiagnostic.MessageTypes.Error);
                 StatusReportText("Поиск " + searchPatternUp + " " + secOnly + " завершен с ошибкой: " + ex.Message, -1);
+            }
+        }
+
+        // найденные пункты индексов
+        private System.Collections.Generic.List<IndexItem> srcList = new System.Collections.Generic.List<IndexItem>();
+
+        /// <summary>
+        /// Отмечает пункты секции section отчета side (1 или 2), заголовок которых содержит шаблон,
+        /// и их предков; найденные пункты добавляются в found и учитываются в SearchTotal
+        /// </summary>
+        private void CheckSearchItems(int side, IndexSection section, string phrase, string pattern, ref System.Collections.Generic.List<IndexItem> found)
+        {
+            if (section == null || section.SectionIndex == 0)
+                return;
+            var indexList = (side == 1) ? IndexList1 : IndexList2;
+            var sought = phrase ?? pattern;
+            foreach (IndexItem item in indexList.Where(c => c.Section == section.SectionIndex).ToList())
+            {
+                if (item.Header.ToUpper().Replace(" ", "").Contains(sought))
+                {
+                    item.SearchSuit = true;
+                    for (var parent = item.Parent; parent != null; parent = parent.Parent)
+                        parent.SearchAncestorSuit = true;
+                    found.Add(item);
+                    section.SearchSuit = true;
+                    comparer.SearchTotal++;
+                    if (!comparer.SearchIsActive)
+                        comparer.SearchIsActive = true;
+                }
             }
         }
 

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.Windows.Threading;
 using Welletec.GARVANEX.SystemDiagnostic;
-using Welletec.GARVANEX.SystemDiagnosticComparer.SystemInfo;
 
 namespace Welletec.GARVANEX.SystemDiagnosticComparer
 {
@@ -45,7 +44,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 // currentSection is dereferenced on the next line, so a null result throws here
                 // and lands in the outer catch; the null check further down does not guard this
                 // line.
-                IndexSection currentSection = GetSection1(sec.Header.ToString());
+                IndexSection currentSection = GetSection1(sec.Header.ToString()) ?? GetSection2(sec.Header.ToString());
                 sectionName = currentSection.Name;
                 step = "3";
                 
@@ -83,11 +82,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                                     ReportLogger.SendLogMessage(GetType().Name + ": OnItemSelected(" + sectionName + ") ПЕРЕД CompareAndPaint", MessageTypes.Information);
                                     // Comparison runs only after both trees are filled in this
                                     // same task, so both sides exist before painting.
-                                    CompareAndPaint(o1, o1, o2);
+                                    // The pages are WPF objects, so they are compared on the UI thread.
+                                    Dispatcher.Invoke(new Action(() => o1.CompareAndPaint(o1, o2)));
                                     // The second pair is compared only when both sides are
                                     // present; a one-sided second pair is loaded but not painted.
                                     if ((o11 != null) && (o22 != null))
-                                        CompareAndPaint(o11, o11, o22);
+                                        Dispatcher.Invoke(new Action(() => o11.CompareAndPaint(o11, o22)));
                                     // Marks the section so reselecting it does not paint the
                                     // differences a second time.
                                     currentSection.IsPainted = true;

@@ -81,67 +81,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
         #endregion
 
-        #region Элементы разметки
-
-        internal Grid Container;
-        internal Menu MainMenu;
-        internal MenuItem LeftItemMenu;
-        internal MenuItem RightItemMenu;
-        internal MenuItem UniqueMenu;
-        internal MenuItem IdenticalMenu;
-        internal MenuItem RestoreMenu;
-        internal Grid searchPanelGrid;
-        internal ToggleButton thisSectionOnly;
-        internal Grid searchCaptionGrid;
-        internal Button ButtonSearch;
-        internal Button ButtonNoSearch;
-        internal TextBox SearchText;
-        internal TextBlock SearchResult;
-        internal TreeView SelectionTree;
-        internal TreeViewItem ReportItem;
-        internal TreeViewItem IDItem;
-        internal TreeViewItem IDCommonItem;
-        internal TreeViewItem IDQUserItem;
-        internal TreeViewItem OSItem;
-        internal TreeViewItem CommonItem;
-        internal TreeViewItem NetFXItem;
-        internal TreeViewItem UpdatesItem;
-        internal TreeViewItem FireWall;
-        internal TreeViewItem ENVItem;
-        internal TreeViewItem VarItem;
-        internal TreeViewItem ProcessesItem;
-        internal TreeViewItem ServicesItem;
-        internal TreeViewItem ProductsItem;
-        internal TreeViewItem NetworksItem;
-        internal TreeViewItem KOMPAS64Item;
-        internal TreeViewItem KOMPAS86Item;
-        internal TreeViewItem RegistryItem;
-        internal TreeViewItem LicenseItem;
-        internal TreeViewItem HardItem;
-        internal TreeViewItem BaseBoardItem;
-        internal TreeViewItem BIOSItem;
-        internal TreeViewItem ProcessorsItem;
-        internal TreeViewItem MemoryItem;
-        internal TreeViewItem VideoItem;
-        internal TreeViewItem PrinterItem;
-        internal TreeViewItem DriveItem;
-        internal TreeViewItem DxDItem;
-        internal TreeViewItem MonitorItem;
-        internal TreeViewItem FileItem;
-        internal TreeViewItem SystemItem;
-        internal TextBox FileName1;
-        internal TextBox FileName2;
-        internal Frame FirstReport;
-        internal Frame SecondReport;
-        internal StackPanel StatusPanel;
-        internal TextBox EventLogBox;
-        internal StackPanel HidePanel;
-        internal TextBlock EventPointer;
-        internal TextBlock PercentageReport;
-        internal TextBox StatusReport;
-
-        #endregion
-
         #region SYNCHRONIZATION
 
         public BackgroundWorkers Workers { get; set; }
@@ -210,6 +149,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         public UserControlCompareWindow(string filePath) : this()
         {
             comparer.ComparerStartup(filePath);
+            // The report from the path goes through the same build as a report handed in:
+            // sections, index list and tree.
+            OnReportLoad1();
         }
 
         public UserControlCompareWindow(Report startReport) : this()
@@ -222,15 +164,14 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 // report is named by its path plus version, e.g. "C:\r.xml <v.3>".
                 if (startReport.FilePath == "")
                 {
-                    StatusReportText("Собранная информация (Файл не сохранен)", -1);
+                    StatusReportText("Собранная информация (Файл не сохранен)", 100);
                     comparer.Name1 = "Собранная информация <v." + comparer.Report1.Version + ">";
                 }
                 else
                 {
-                    StatusReportText("Первый отчет загружен из файла '" + startReport.FilePath + "'", -1);
+                    StatusReportText("Первый отчет загружен из файла '" + startReport.FilePath + "'", 100);
                     comparer.Name1 = startReport.FilePath + " <v." + comparer.Report1.Version + ">";
                 }
-                PercentageReport.Text = "100%";
             }
         }
 
@@ -307,7 +248,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         /// которые были обведены красным цветом
         /// </summary>
         /// <param name="items">Коллекция TreeViewItem</param>
-        public void TransparentSelectionTree(ItemCollection items)
+        public void TransparentSelectionTree(ItemCollection items = null)
         {
             // A null argument means start from the root of SelectionTree. The foreach cast
             // requires every item to be a TreeViewItem, otherwise it throws InvalidCastException.

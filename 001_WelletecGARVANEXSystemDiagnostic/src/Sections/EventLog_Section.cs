@@ -48,7 +48,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
         {
             Welletec.GARVANEX.SystemDiagnostic.EventLogInfo EventLog = Context as Welletec.GARVANEX.SystemDiagnostic.EventLogInfo;
             TreeViewModel ThisNode = new TreeViewModel { DataContext = EventLog, Header = $"{EventLog.EventLogName} ({EventLog.SystemTime})", IsExpanded = false };
-            ParentNode.Items.Add(ThisNode);
+            ParentNode.Add(ThisNode);
 
             if (EventLog.Events.Count > 0)
             {
@@ -73,7 +73,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
             BuildTreeView.BuildPropertyItem(ThisNode, "Категория задачи", Event.TaskDisplayName);
             BuildTreeView.BuildPropertyItem(ThisNode, "Подробности", Event.FormatDescription);
 
-            ParentNode.Items.Add(ThisNode);
+            ParentNode.Add(ThisNode);
         }
 
 
@@ -88,10 +88,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                 {
                     foreach (TreeViewModel cnco in ComparedNode.Items)
                     {
-                        // Nodes match only when both refer to the same DataContext object
-                        // (reference equality, not value equality), so equal-looking events from
-                        // two separately loaded snapshots are never coloured as equal.
-                        if (cnci.DataContext == cnco.DataContext)
+                        // Nodes match when their DataContext values are equal, so equal events
+                        // from two separately loaded reports are coloured as equal.
+                        if (Equals(cnci.DataContext, cnco.DataContext))
                         {
                             cnci.Tint = compareResult.eqv;
                             cnco.Tint = compareResult.eqv;

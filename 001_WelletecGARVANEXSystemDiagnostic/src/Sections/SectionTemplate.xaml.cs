@@ -100,12 +100,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                 SearchRef sRefElem = sRef;
                 // A property value is located through its parent entry, so the lookups and the
                 // hash comparison below use the parent. The tint is still written to both.
-                if (sRef.tvItem.Destination == TreeView.itemDestination.propertyValue)
+                if (sRef.tvItem.Destination == itemDestination.propertyValue)
                 {
                     sRefElem = sRef.Parent;
                 }
                 SearchRef sRef_final = null;
-                if (sRefElem.tvItem.Destination == TreeView.itemDestination.element)
+                if (sRefElem.tvItem.Destination == itemDestination.element)
                 {
                     // Prefers a counterpart at the same path with the same fundamental hash. Only
                     // when there is none does any item at that path do. Among duplicates,
@@ -182,7 +182,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                         // A differing property value still counts as equal when the counterpart's
                         // parent has a child value with the same total hash. Only this value and
                         // that child are re-tinted; the parents stay marked as different.
-                        if (sRef.tvItem.Destination == TreeView.itemDestination.propertyValue)
+                        if (sRef.tvItem.Destination == itemDestination.propertyValue)
                         {
 
                             var po = (srefTree2.Where(p => p.Parent == sRef_final && p.TotalHash == sRef.TotalHash).ToList());
@@ -210,10 +210,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
             {
                 index++;
                 SearchRef sRefElem = sRef;
-                if (sRef.tvItem.Destination == TreeView.itemDestination.propertyValue)
+                if (sRef.tvItem.Destination == itemDestination.propertyValue)
                     sRefElem = sRef.Parent;
                 SearchRef sRef_final = null;
-                if (sRefElem.tvItem.Destination == TreeView.itemDestination.element)
+                if (sRefElem.tvItem.Destination == itemDestination.element)
                 {
                     sRef_final = (srefTree1.Where(p => p.PathHash == sRefElem.PathHash && p.FundamentalHash == sRefElem.FundamentalHash).DefaultIfEmpty(null).FirstOrDefault());
                     if (sRef_final == null) sRef_final = (srefTree1.Where(p => p.PathHash == sRefElem.PathHash).DefaultIfEmpty(null).FirstOrDefault());
@@ -274,7 +274,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                         sRef.Tint = compareResult.noEqv;
                         sRef_final.Tint = compareResult.noEqv;
                         sRefElem.Tint = compareResult.noEqv;
-                        if (sRef.tvItem.Destination == TreeView.itemDestination.propertyValue)
+                        if (sRef.tvItem.Destination == itemDestination.propertyValue)
                         {
 
                             var po = (srefTree1.Where(p => p.Parent == sRef_final && p.TotalHash == sRef.TotalHash).ToList());
@@ -324,7 +324,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
             {
                 index++;
                 SearchRef sRefElem = sRef;
-                if (sRef.tvItem.Destination == TreeView.itemDestination.propertyValue)
+                if (sRef.tvItem.Destination == itemDestination.propertyValue)
                 {
                     sRefElem = sRef.Parent;
                 }
@@ -333,7 +333,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                 // same path and fundamental hash, then path alone. For example, an element whose
                 // total hash changed but whose fundamental hash did not is matched at the second
                 // step and then compared.
-                if (sRefElem.tvItem.Destination == TreeView.itemDestination.element)
+                if (sRefElem.tvItem.Destination == itemDestination.element)
                 {
                     sRef_final = (srefTree2.Where(p => p.PathHash == sRefElem.PathHash && p.TotalHash == sRefElem.TotalHash).DefaultIfEmpty(null).FirstOrDefault());
                     if (sRef_final == null) sRef_final = (srefTree2.Where(p => p.PathHash == sRefElem.PathHash && p.FundamentalHash == sRefElem.FundamentalHash).DefaultIfEmpty(null).FirstOrDefault());
@@ -388,7 +388,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                         // A differing value is re-tinted as equal when the counterpart's parent
                         // holds a value with the same total hash. The parents keep their
                         // "different" tint.
-                        if (sRef.tvItem.Destination == TreeView.itemDestination.propertyValue)
+                        if (sRef.tvItem.Destination == itemDestination.propertyValue)
                         {
 
                             var po = (srefTree2.Where(p => p.Parent == sRef_final && p.TotalHash == sRef.TotalHash).ToList());
@@ -416,10 +416,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
             {
                 index++;
                 SearchRef sRefElem = sRef;
-                if (sRef.tvItem.Destination == TreeView.itemDestination.propertyValue)
+                if (sRef.tvItem.Destination == itemDestination.propertyValue)
                     sRefElem = sRef.Parent;
                 SearchRef sRef_final = null;
-                if (sRefElem.tvItem.Destination == TreeView.itemDestination.element)
+                if (sRefElem.tvItem.Destination == itemDestination.element)
                 {
                     sRef_final = (srefTree1.Where(p => p.PathHash == sRefElem.PathHash && p.TotalHash == sRefElem.TotalHash).DefaultIfEmpty(null).FirstOrDefault());
                     if (sRef_final == null) sRef_final = (srefTree1.Where(p => p.PathHash == sRefElem.PathHash && p.FundamentalHash == sRefElem.FundamentalHash).DefaultIfEmpty(null).FirstOrDefault());
@@ -461,7 +461,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                         sRef.Tint = compareResult.noEqv;
                         sRef_final.Tint = compareResult.noEqv;
                         sRefElem.Tint = compareResult.noEqv;
-                        if (sRef.tvItem.Destination == TreeView.itemDestination.propertyValue)
+                        if (sRef.tvItem.Destination == itemDestination.propertyValue)
                         {
 
                             var po = (srefTree1.Where(p => p.Parent == sRef_final && p.TotalHash == sRef.TotalHash).ToList());

@@ -249,11 +249,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
         {
             if (t1 is null)
             {
-                return t2 != null;
+                return !(t2 is null);
             }
             if (t2 is null)
             {
-                return t1 != null;
+                return !(t1 is null);
             }
             return (t1.Depth != t2.Depth || t1.Path != t2.Path) || t1.Item.Header.ToString() != t2.Item.Header.ToString();
         }

@@ -26,11 +26,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.User {
                 // The as cast yields null for a context that is not UserInfo, and the property
                 // reads below would then throw.
                 UserInfo UserObject = Context as UserInfo;
-                BuildTreeView.BuildPropertyItem(SectionTree, "NETBIOS-имя домена", UserObject.Domain, editable: true, noEditable: false);
-                BuildTreeView.BuildPropertyItem(SectionTree, "SID пользователя", UserObject.SID, editable: true, noEditable: false);
-                BuildTreeView.BuildPropertyItem(SectionTree, "Полное имя", UserObject.FullName, editable: true, noEditable: false);
-                BuildTreeView.BuildPropertyItem(SectionTree, "Признак членства во встроенной учетной группе Администраторы", UserObject.UserIsAdmin, editable: true, noEditable: false);
-                BuildTreeView.BuildPropertyItem(SectionTree, "Плотность пикселей", UserObject.UserDPISettings, editable: true, noEditable: false);
+                BuildTreeView.BuildPropertyItem(SectionTree, "NETBIOS-имя домена", UserObject.Domain, true);
+                BuildTreeView.BuildPropertyItem(SectionTree, "SID пользователя", UserObject.SID, true);
+                BuildTreeView.BuildPropertyItem(SectionTree, "Полное имя", UserObject.FullName, true);
+                BuildTreeView.BuildPropertyItem(SectionTree, "Признак членства во встроенной учетной группе Администраторы", UserObject.UserIsAdmin, true);
+                BuildTreeView.BuildPropertyItem(SectionTree, "Плотность пикселей", UserObject.UserDPISettings, true);
             }
         }
 
