@@ -36,7 +36,7 @@ namespace Welletec.GARVANEX.SystemDiagnostic
             {
                 FileTarget target = new FileTarget("SystemDiagnosticLog")
                 {
-                    FileName = "${specialfolder:folder=LocalApplicationData}/SystemDiagnostic/SystemDiagnostic.log",
+                    FileName = "${tempdir}/SystemDiagnostic/SystemDiagnostic.log",
                     Layout = "${longdate} ${level:uppercase=true} ${message}"
                 };
                 config.AddRule(LogLevel.Debug, LogLevel.Fatal, target);
