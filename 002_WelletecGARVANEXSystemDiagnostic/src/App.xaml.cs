@@ -1,8 +1,6 @@
 using Welletec.GARVANEX.SystemDiagnostic;
 using Welletec.GARVANEX.SystemDiagnosticDesktop.ViewModels;
-using Welletec.GARVANEX.SystemDiagnosticDesktop.ViewModels.Hardware;
 using Welletec.GARVANEX.SystemDiagnosticDesktop.ViewModels.OperatingSystem;
-using Welletec.GARVANEX.SystemDiagnosticDesktop.ViewModels.Registry;
 
 using Microsoft.Extensions.DependencyInjection;
 
@@ -131,7 +129,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             // No arguments opens the interactive window with saved settings.
             if (args.Length == 0)
             {
-                InitializeComponent();
                 mainVM.ReadOrCreateSettings();
             }
             else if (args.Length < 2)
@@ -139,14 +136,14 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                 try
                 {
                     StartupFileName = args[0];
-                    // If the file exists, settings are not read here.
+                    // If the file exists, the settings are read here too; the opened report then sets
+                    // the section flags from what it contains.
                     if (File.Exists(StartupFileName))
                     {
-                        InitializeComponent();
+                        mainVM.ReadOrCreateSettings();
                     }
                     else
                     {
-                        InitializeComponent();
                         mainVM.ReadOrCreateSettings();
                         // A missing file still opens the window, with settings read, and the miss
                         // is logged.
@@ -161,13 +158,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             else
             {
                 // Switches match exactly and case-sensitively: "/x" and "/xml" both match, "/XML"
-                // does not. The environment pattern accepts "/n", "/en", "/nvironment" and
-                // "/environment".
+                // does not.
                 var XML = new Regex(@"^(\/x)(ml)?$");
 
                 var ID = new Regex(@"^(\/i)(dentification)?$");
                 var OS = new Regex(@"^(\/o)(peratingsystem)?$");
-                var E = new Regex(@"^(\/)(e)?n(vironment)?$");
+                var E = new Regex(@"^(\/e)(nvironment)?$");
                 var HW = new Regex(@"^(\/h)(ardware)?$");
                 var US = new Regex(@"^(\/u)(ser)?$");
                 var FS = new Regex(@"^(\/f)(ile)?$");
@@ -204,7 +200,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                     // && binds tighter than ||, so two arguments (/x and its path), or three that
                     // include /m, build the full report; any other set builds only the sections
                     // whose switches appear.
-                    if (args.Length == 2 || args.Length == 3 && (args.RegexContains(MD5Key) || args.Length == 4 && Report.GetTime && Report.GetMD5))
+                    bool all = args.Length == 2 || args.Length == 3 && (args.RegexContains(MD5Key) || args.Length == 4 && Report.GetTime && Report.GetMD5);
+                    if (all)
                     {
                         mainVM.ReportVM.Report = new Report().GetReport();
                     }
@@ -223,13 +220,13 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                             XmlReport.CreateReport(
                                 report: mainVM.ReportVM.Report,
                                 xmlPath: pathXML,
-                                GetIdentification: true,
-                                GetOS: true,
-                                GetEnvironment: true,
-                                GetHardware: true,
-                                GetUser: true,
-                                GetFileSystem: true,
-                                GetSysLog: true
+                                GetIdentification: all || args.RegexContains(ID),
+                                GetOS: all || args.RegexContains(OS),
+                                GetEnvironment: all || args.RegexContains(E),
+                                GetHardware: all || args.RegexContains(HW),
+                                GetUser: all || args.RegexContains(US),
+                                GetFileSystem: all || args.RegexContains(FS),
+                                GetSysLog: all || args.RegexContains(SL)
                                 );
                         }
                         catch
@@ -247,12 +244,13 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         }
         private void DiagAppExit(object sender, ExitEventArgs e)
         {
-            // Settings are saved before Kill, because Kill ends the process without further
-            // cleanup.
-            mainVM.SaveSettings();
+            // Settings are saved before the process ends, but not after a silent export (two or
+            // more arguments), whose section flags were never read from the settings file.
+            if (System.Environment.GetCommandLineArgs().Length < 3) mainVM.SaveSettings();
             Thread.Sleep(1000);
-            // Kill ends the process even if foreground threads are still running.
-            Process.GetCurrentProcess().Kill();
+            // Environment.Exit ends the process even if foreground threads are still running, and
+            // hands the Shutdown code (0, -2 or -3) to the caller.
+            System.Environment.Exit(e.ApplicationExitCode);
         }
         public static bool IsWindowOpen<T>(string name = "") where T : Window
         {
@@ -266,7 +264,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             ReportLogger.SendLogMessage($"Unhandled exception: {e.Exception.Message}\r\n{e.Exception.StackTrace}\r\n");
             ReportLogger.SendLogMessage($"Unhandled exception: {e.Exception.Message}\r\n{e.Exception.StackTrace}\r\n");
 
-            System.Windows.MessageBox.Show(text: $"Произошла ошибка во время выполнения.\nПодробная информация в файле {(NLog.LogManager.Configuration.AllTargets.First(c => (c is NLog.Targets.FileTarget) && (c.Name.Contains("SystemDiagnostic"))) as NLog.Targets.FileTarget)?.FileName.Render(new NLog.LogEventInfo { Level = NLog.LogLevel.Info })}", caption: "Ошибка!", button: MessageBoxButton.OK, icon: MessageBoxImage.Error, defaultResult: MessageBoxResult.OK, options: MessageBoxOptions.ServiceNotification);
+            System.Windows.MessageBox.Show(messageBoxText: $"Произошла ошибка во время выполнения.\nПодробная информация в файле {(NLog.LogManager.Configuration.AllTargets.First(c => (c is NLog.Targets.FileTarget) && (c.Name.Contains("SystemDiagnostic"))) as NLog.Targets.FileTarget)?.FileName.Render(new NLog.LogEventInfo { Level = NLog.LogLevel.Info })}", caption: "Ошибка!", button: MessageBoxButton.OK, icon: MessageBoxImage.Error, defaultResult: MessageBoxResult.OK, options: MessageBoxOptions.ServiceNotification);
             // Marking the exception handled keeps the dispatcher running after the message box.
             e.Handled = true;
             // The application shuts down only when no window named DiagWindow is open or the main

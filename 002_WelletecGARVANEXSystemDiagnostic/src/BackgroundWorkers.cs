@@ -40,9 +40,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             // handlers. Later handlers resolve it again on each use, so they see a report replaced
             // by a load.
             ReportVM RVM = App.Current.Services.GetService<ReportVM>();
-            // Captured once at construction. The save handler writes this instance even if
-            // RVM.Report is replaced later.
-            var report = RVM.Report;
             var warningVM = App.Current.Services.GetService<WarningVM>();
 
             this.backgroundWorkers = new List<BackgroundWorkerContainer>();
@@ -126,10 +123,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                                 //статус - собрана информация 
                                 this.Window.StatusMessage = "Собрана идентификационная информация...";
                                 //прогресс
-                                progress += p1 + p2;
+                                Interlocked.Add(ref progress, p1 + p2);
                                 // progress is shared by all branches, and each branch adds its
-                                // share and reports the running total. The progress handler then
-                                // adds that total to the window's current percent.
+                                // share atomically and reports the running total. The progress
+                                // handler shows it unless the window already shows more.
                                 reportContainer.Worker.ReportProgress(progress);
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
@@ -214,7 +211,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                                 //статус - собрана информация 
                                 this.Window.StatusMessage = "Собрана информация об операционной системе...";
                                 //прогресс
-                                progress += 10;
+                                Interlocked.Add(ref progress, 10);
                                 reportContainer.Worker.ReportProgress(progress);
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
@@ -319,7 +316,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                                 //статус - собрана информация 
                                 this.Window.StatusMessage = "Собрана информация об окружении...";
                                 //прогресс
-                                progress += 20;
+                                Interlocked.Add(ref progress, 20);
                                 reportContainer.Worker.ReportProgress(progress);
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
@@ -417,7 +414,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                                 //статус - собрана информация 
                                 this.Window.StatusMessage = "Собрана информация об оборудовании...";
                                 //прогресс
-                                progress += 20;
+                                Interlocked.Add(ref progress, 20);
                                 reportContainer.Worker.ReportProgress(progress);
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
@@ -446,7 +443,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                                 //статус - собрана информация 
                                 this.Window.StatusMessage = message;
                                 //прогресс
-                                progress += p;
+                                Interlocked.Add(ref progress, p);
                                 reportContainer.Worker.ReportProgress(progress);
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
@@ -475,7 +472,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                                 //статус - собрана информация 
                                 this.Window.StatusMessage = message;
                                 //прогресс
-                                progress += p;
+                                Interlocked.Add(ref progress, p);
                                 reportContainer.Worker.ReportProgress(progress);
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
@@ -503,10 +500,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             },
             (sender, e) =>
             {
-                // e.ProgressPercentage is the cumulative total from the collector, added to the
-                // percent already shown. For example, with the window at 30 and a report of 40,
-                // this gives 70. With 80 and 30, the sum of 110 is clamped below.
-                int percent = this.Window.progress.Percent + e.ProgressPercentage;
+                // e.ProgressPercentage is the cumulative total from the collector; the percent
+                // already shown (DisplayVM.Percent, written by SetProgress) keeps the bar from
+                // going back when reports arrive out of order.
+                int percent = Math.Max(this.Window.ViewModel.DisplayVM.Percent, e.ProgressPercentage);
                 // Capped at 99, so only the completion handler shows 100.
                 if (percent >= 100) percent = 99;
                 Window.SetProgress(this.Window.StatusMessage, percent, true);
@@ -535,7 +532,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                     n.SetShowMessages(false);
                 }
                 //Переключаемся на первую доступную вкладку
-                TabItem tab = Window.TabReport.Items.Cast<TabItem>().FirstOrDefault(c => c.IsEnabled && c.Visibility == Visibility.Visible);
+                TabItem tab = Window.TabReport.Items.Cast<TabItem>().FirstOrDefault(c => c.IsEnabled && c.Visibility == Visibility.Visible && c != Window.StartTab && c != Window.WarningTab);
                 if (tab != null)
                 {
                     Window.TabReport.SelectedItem = tab;
@@ -595,11 +592,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                               // in the view model are written.
                               if (RVM.GetAll)
                               {
-                                  XmlReport.CreateReport(report, patch, Identification: true, OperatingSystem: true, Environment: true, Hardware: true, User: true, FileSystem: true, SystemLogs: true);
+                                  XmlReport.CreateReport(RVM.Report, patch, Identification: true, OperatingSystem: true, Environment: true, Hardware: true, User: true, FileSystem: true, SystemLogs: true);
                               }
                               else
                               {
-                                  XmlReport.CreateReport(report, patch, RVM.GetID, RVM.GetOS, RVM.GetENV, RVM.GetHARD, RVM.GetUSER, RVM.GetFILE, RVM.GetSYSTEM);
+                                  XmlReport.CreateReport(RVM.Report, patch, RVM.GetID, RVM.GetOS, RVM.GetENV, RVM.GetHARD, RVM.GetUSER, RVM.GetFILE, RVM.GetSYSTEM);
                               }
                               fileName = patch;
                               // Tells the progress branch to jump to 99 and stop ticking.
@@ -787,7 +784,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                    // обнуляем все закладки 
                    foreach (TabItem tab1 in window.TabReport.Items)
                    {
-                        if (tab1.Visibility == Visibility.Visible)
+                        if (tab1.Visibility == Visibility.Visible && tab1 != window.StartTab)
                         {
                             if (tab1.Content is TabControl)
                             {
@@ -820,14 +817,14 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                         window.IDComTab.Content = new Views.Id_CommonInformation();
                         window.QUserTab.Content = new Views.Id_QUsers();
                    }
-                   // OS counts as present only with CommonInformation. Server components get no
-                   // view here.
+                   // OS counts as present only with CommonInformation.
                    App.Current.Services.GetService<ReportVM>().GetOS = App.Current.Services.GetService<ReportVM>().Report.OperatingSystem != null && App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.CommonInformation != null;
                    if (App.Current.Services.GetService<ReportVM>().GetOS)
                    {
                         window.ComTab.Content = new Views.OS_CommonInformation();
                         window.NetFXTab.Content = new Views.OS_NetFX();
                         window.UpdTab.Content = new Views.OS_Updates();
+                        window.ServCompTab.Content = new Views.OS_ServerComponents();
                         window.FireWallCompTab.Content = new Views.OS_FireWall();
                    }
                    // Environment counts as present only when InstalledProducts is set.
@@ -874,6 +871,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                    }
                    // The warnings view is always rebuilt, whatever sections are present.
                    window.WarningTab.Content = new WarningView();
+                    // Tabs are enabled first, so that the selection below finds enabled tabs.
+                    Window.SetEnabledTab(true);
                     // Resetting to -1 first makes the next IsSelected a real selection change,
                     // even when the same tab was already selected.
                     window.TabReport.SelectedIndex = -1;
@@ -881,7 +880,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                     // enabled inner tab. Then it stops.
                     foreach (TabItem tab0 in window.TabReport.Items)
                    {
-                        if (tab0.IsEnabled)
+                        if (tab0.IsEnabled && tab0 != window.StartTab)
                         {
                             tab0.IsSelected = true;
                             if (tab0.Content is TabControl)
@@ -900,7 +899,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                         }
                    }
                     //Переключаемся на первую доступную вкладку
-                    TabItem tab = Window.TabReport.Items.Cast<TabItem>().FirstOrDefault(c => c.IsEnabled && c.Visibility == Visibility.Visible);
+                    TabItem tab = Window.TabReport.Items.Cast<TabItem>().FirstOrDefault(c => c.IsEnabled && c.Visibility == Visibility.Visible && c != Window.StartTab);
                     if (tab != null)
                     {
                         Window.TabReport.SelectedItem = tab;
@@ -1129,7 +1128,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.GetNetFX();
                           // One Validate result is added per .NET package entry.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.MicrosoftNet.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.MicrosoftNet.Select(c => c.Validate())); });
                           stop = true;
                       },
                       () =>
@@ -1172,9 +1171,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             /////////////////////////////////////////
             BackgroundWorkerContainer fireWallContainer = new BackgroundWorkerContainer(
               "FireWall",
-              $"Начало сбора информации о пакетах Microsoft.NET",
-              $"Идет сбор информации о пакетах Microsoft.NET...",
-              $"Сбор информации о пакетах Microsoft.NET завершен");
+              $"Начало сбора информации о брандмауэре",
+              $"Идет сбор информации о брандмауэре...",
+              $"Сбор информации о брандмауэре завершен");
             fireWallContainer.SetHandlers(
               (sender, e) =>
               {
@@ -1241,7 +1240,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.GetUpdates();
                           // One Validate result is added per update entry.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.WindowsUpdates.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.WindowsUpdates.Select(c => c.Validate())); });
                           stop = true;
                       },
                       () =>
@@ -1298,7 +1297,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.GetServerComponents();
                           // One Validate result is added per server component.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.ServerComponents.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.OperatingSystem.ServerComponents.Select(c => c.Validate())); });
                           stop = true;
 
                       },
@@ -1415,7 +1414,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.Environment.GetProcesses();
                           // One Validate result is added per process.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Environment.Processes.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Environment.Processes.Select(c => c.Validate())); });
                           stop = true;
                       },
                       () =>
@@ -1471,7 +1470,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       () =>
                       {
                           App.Current.Services.GetService<ReportVM>().Report.Environment.GetServices();
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Environment.Services.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Environment.Services.Select(c => c.Validate())); });
                           stop = true;
 
                       },
@@ -1530,7 +1529,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                           App.Current.Services.GetService<ReportVM>().Report.Environment.GetInstalledProducts();
                           // The installed-products collection is validated as a whole, giving a
                           // single warning entry.
-                          warningVM.Add(App.Current.Services.GetService<ReportVM>().Report.Environment.InstalledProducts.Validate());
+                          window.Dispatcher.Invoke(() => { warningVM.Add(App.Current.Services.GetService<ReportVM>().Report.Environment.InstalledProducts.Validate()); });
                           stop = true;
 
                       },
@@ -1589,7 +1588,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.Environment.GetNetworks();
                           // One Validate result is added per network entry.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Environment.Networks.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Environment.Networks.Select(c => c.Validate())); });
                           stop = true;
                       },
                       () =>
@@ -1873,7 +1872,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.Hardware.GetProcessors();
                           // One Validate result is added per processor.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.Processors.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.Processors.Select(c => c.Validate())); });
                           stop = true;
 
                       },
@@ -1988,7 +1987,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.Hardware.GetVideoConrollers();
                           // One Validate result is added per video controller.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.VideoControllers.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.VideoControllers.Select(c => c.Validate())); });
                           stop = true;
                       },
                       () =>
@@ -2045,7 +2044,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.Hardware.GetMonitors();
                           // One Validate result is added per monitor.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.Monitors.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.Monitors.Select(c => c.Validate())); });
                           stop = true;
                       },
                       () =>
@@ -2102,7 +2101,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.Hardware.GetPrinters();
                           // One Validate result is added per printer.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.Printers.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.Printers.Select(c => c.Validate())); });
                           stop = true;
                       },
                       () =>
@@ -2159,7 +2158,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           App.Current.Services.GetService<ReportVM>().Report.Hardware.GetHardDrives();
                           // One Validate result is added per hard drive.
-                          warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.HardDrives.Select(c => c.Validate()));
+                          window.Dispatcher.Invoke(() => { warningVM.AddRange(App.Current.Services.GetService<ReportVM>().Report.Hardware.HardDrives.Select(c => c.Validate())); });
                           stop = true;
                       },
                       () =>

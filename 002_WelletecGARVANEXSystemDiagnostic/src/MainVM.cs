@@ -101,8 +101,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                         xmlSettings.Load(PathToSettings);
                         try
                         {
-                            // GetID is always true here; the file is not read for it.
-                            ReportVM.GetID = true;
+                            ReportVM.GetID = bool.Parse(xmlSettings.GetElementsByTagName("GetID")[0].InnerText);
                         }
                         catch
                         {

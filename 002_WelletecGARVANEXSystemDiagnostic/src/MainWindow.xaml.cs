@@ -30,17 +30,17 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         public static int selectedSubTabIndex;
         private ReferenceViewer referenceViewer;
 
-        public static readonly RoutedCommand OpenCommand;
-        public static readonly RoutedCommand SearchActivateCommand;
-        public static readonly RoutedCommand SearchDeactivateCommand;
-        public static readonly RoutedCommand LoadFromFileCommand;
-        public static readonly RoutedCommand SaveCommand;
-        public static readonly RoutedCommand CloseCommand;
-        public static readonly RoutedCommand AboutCommand;
-        public static readonly RoutedCommand OptionsCommand;
-        public static readonly RoutedCommand DataBaseCommand;
-        public static readonly RoutedCommand LoginCommand;
-        public static readonly RoutedCommand RuleCommand;
+        public static readonly RoutedCommand OpenCommand = new RoutedCommand();
+        public static readonly RoutedCommand SearchActivateCommand = new RoutedCommand();
+        public static readonly RoutedCommand SearchDeactivateCommand = new RoutedCommand();
+        public static readonly RoutedCommand LoadFromFileCommand = new RoutedCommand();
+        public static readonly RoutedCommand SaveCommand = new RoutedCommand();
+        public static readonly RoutedCommand CloseCommand = new RoutedCommand();
+        public static readonly RoutedCommand AboutCommand = new RoutedCommand();
+        public static readonly RoutedCommand OptionsCommand = new RoutedCommand();
+        public static readonly RoutedCommand DataBaseCommand = new RoutedCommand();
+        public static readonly RoutedCommand LoginCommand = new RoutedCommand();
+        public static readonly RoutedCommand RuleCommand = new RoutedCommand();
 
         public AutoResetEvent ResetEvent { get; private set; }
         /// <summary>
@@ -125,12 +125,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
 
         private void ClearReport()
         {
-            // The warnings view is kept. For tabs holding a nested TabControl, only the inner
-            // pages are emptied, so the nested control stays and each inner page reloads on its
-            // next selection. Every other tab has its content set to null.
+            // The warnings view and the start page are kept. For tabs holding a nested TabControl,
+            // only the inner pages are emptied, so the nested control stays and each inner page
+            // reloads on its next selection. Every other tab has its content set to null.
             foreach (TabItem tab in TabReport.Items)
             {
-                if (tab.Content is WarningView) continue;
+                if (tab.Content is WarningView || tab == StartTab) continue;
                 if (tab.Content is TabControl)
                 {
                     foreach (TabItem t in (tab.Content as TabControl).Items)
@@ -211,8 +211,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
 
         private void OpenXmlReportClick(object sender, RoutedEventArgs e)
         {
-            SetEnabledTab(false);
-            OpenExecuted(sender, null);
+            LoadFromFileExecuted(sender, null);
         }
 
         private void LoadFromFileClick(object sender, RoutedEventArgs e)
@@ -577,7 +576,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
 
         private void UpdateReportClick(object sender, RoutedEventArgs e)
         {
-            if (TabReport.SelectedIndex == -1) return;
+            if (TabReport.SelectedIndex == -1 || TabReport.SelectedItem == StartTab) return;
             TabItem tab;
             // For a top-level tab that holds a nested TabControl, the page to refresh is the
             // nested tab currently selected.
@@ -681,6 +680,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                     break;
                 case "ServCompTab":
                     ViewModel.ReportVM.Report.OperatingSystem.ServerComponents = null;
+                    break;
+                case "FireWallCompTab":
+                    ViewModel.ReportVM.Report.OperatingSystem.FireWallInfoProfiles = null;
                     break;
                 case "WarningTab":
                     // The warnings page has no collector. It is rebuilt directly with a new view
@@ -1563,9 +1565,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             // When identification data exists, the name is built from the collected machine name,
             // user name and collection time, not from the local ones. The stored DateTime text
             // must match "dd.MM.yyyy HH:mm:ss" exactly, or ParseExact throws.
-            // IdentificationCommonInformation must be non-null whenever Identification is. Without
-            // identification, the local machine, user and current time are used instead.
-            saveDialog.FileName = App.Current.Services.GetService<ReportVM>().Report.Identification != null
+            // Without identification data (not collected, or absent from the loaded file), the
+            // local machine, user and current time are used instead.
+            saveDialog.FileName = App.Current.Services.GetService<ReportVM>().Report.Identification?.IdentificationCommonInformation != null
                         ? $"{App.Current.Services.GetService<ReportVM>().Report.Identification.IdentificationCommonInformation.MachineName}_{App.Current.Services.GetService<ReportVM>().Report.Identification.IdentificationCommonInformation.UserName}_{DateTime.ParseExact(App.Current.Services.GetService<ReportVM>().Report.Identification.IdentificationCommonInformation.DateTime, "dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture).ToString(dateTimeFormat)}"
                         : $"{System.Environment.MachineName}_{System.Environment.UserName}_{DateTime.Now.ToString(dateTimeFormat)}";
             if (saveDialog.ShowDialog().Value)

@@ -89,6 +89,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         {
             try
             {
+                GetIDCheck.IsChecked = ViewModel.GetID;
                 GetOSCheck.IsChecked = ViewModel.GetOS;
                 GetENVCheck.IsChecked = ViewModel.GetENV;
                 GetHARDCheck.IsChecked = ViewModel.GetHARD;

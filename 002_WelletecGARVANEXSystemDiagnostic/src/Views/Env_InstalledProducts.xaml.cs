@@ -23,7 +23,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             // GetService returns null when the view model is not registered, and then ViewModel
             // also returns null.
             this.DataContext = App.Current.Services.GetService<InstalledProductsVM>();   
-        
+            BuildTree(InstallView, ViewModel?.Products);
         }
 
         public InstalledProductsVM ViewModel
@@ -157,7 +157,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             BuildTreeView.BuildPropertyItemEquasion(tv, "Версия продукта", mass.ProductVersion.ToString(), true, null);
             BuildTreeView.BuildPropertyItemEquasion(tv, "Разрядность дистрибутива", mass.IsX64.ToString(), true, null);
             // Fixed format, for example 05.03.2021 09:07:09, independent of the current culture.
-            BuildTreeView.BuildPropertyItemEquasion(tv, "Дата установки", mass.InstallDate.ToString("dd.MM.yyyy hh:mm:ss"), true, null);
+            BuildTreeView.BuildPropertyItemEquasion(tv, "Дата установки", mass.InstallDate.ToString("dd.MM.yyyy HH:mm:ss"), true, null);
             BuildTreeView.BuildPropertyItemEquasion(tv, "Код языка", mass.Language.ToString(), true, null);
             BuildTreeView.BuildPropertyItemEquasion(tv, "Локальный путь установки", mass.InstallLocation, true, null);
             BuildTreeView.BuildPropertyItemEquasion(tv, "Путь к дистрибутиву", mass.InstallSource, true, null);
@@ -295,7 +295,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             text = text.ToUpper();
             SearchResultContainer data = new SearchResultContainer();
             List<TreeSearchItem> TreeTable = new List<TreeSearchItem>();
-            TreeTable = TreeSearchItem.BuildTreeTable(InstallView.Items, (TreeViewItem?)null, "", 0);
+            TreeTable = TreeSearchItem.BuildTreeTable(InstallView.Items, (TreeSearchItem?)null, "", 0);
             // Every row whose Value contains the text is flagged. Only flagged rows become search
             // results.
             TreeTable.Where(t => t.Value.ToUpper().Contains(text)).ToList().ForEach(s => s.Suit = true);

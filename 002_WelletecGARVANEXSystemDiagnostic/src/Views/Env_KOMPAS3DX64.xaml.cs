@@ -1,5 +1,4 @@
 using Welletec.GARVANEX.SystemDiagnostic;
-using Welletec.GARVANEX.SystemDiagnosticDesktop.CustomElements;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Win32;
 using System.Windows;

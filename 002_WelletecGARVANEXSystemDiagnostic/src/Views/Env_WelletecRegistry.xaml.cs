@@ -1,5 +1,4 @@
 using Welletec.GARVANEX.SystemDiagnostic;
-using Welletec.GARVANEX.SystemDiagnosticDesktop.CustomElements;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Extensions.DependencyInjection;
 using System;

@@ -1,5 +1,4 @@
 using Welletec.GARVANEX.SystemDiagnostic;
-using Welletec.GARVANEX.SystemDiagnosticDesktop.CustomElements;
 using Microsoft.Extensions.DependencyInjection;
 using System.Linq;
 using System.Windows.Controls;

@@ -54,7 +54,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             result.Renumeric();
             // These settings are applied to the container after numbering. They are fixed for
             // every search in this view.
-            result.Data1Show = true; result.Header1 = "Обновление";
+            result.Data1Show = true; result.Header1 = "Пользователь";
             return result;
         }
 
