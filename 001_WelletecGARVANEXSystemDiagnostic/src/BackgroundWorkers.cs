@@ -199,8 +199,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             /// Worker загрузки второго отчета
             //////////////////////////////////////////////////////////////////////////////////////////////////////
             bool dialog2Cancelled = false;
-            // Mirrors the first worker, but also attaches informator2 to the loaded report and
-            // resets the right side on success.
+            // Mirrors the first worker, but also resets the right side on success.
             string file2Name = "";
             BackgroundWorkerContainer file2Container = new BackgroundWorkerContainer("File2",
                                                                                      "Начинается загрузка второго отчета",

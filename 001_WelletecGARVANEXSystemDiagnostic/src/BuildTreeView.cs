@@ -13,7 +13,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             ((dynamic)ParentTree).Add(baseItem);
 
             //sub item
-            TreeViewModel subItem = new TreeViewModel(context as string, itemDestination.CONTEXT_TEXT);
+            TreeViewModel subItem = new TreeViewModel(context?.ToString(), itemDestination.CONTEXT_TEXT);
             // Null context becomes an empty string so the displayed and compared value is never
             // null.
             if (context == null)

@@ -132,12 +132,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             {
                 CompareReports();
             }
-            // With no selection yet, the identification group is selected by default. Otherwise
+            // With no selection yet, the identification item is selected by default. Otherwise
             // the selected event is raised again on the current item, so its view is redrawn from
             // the newly built sections.
             if (SelectionTree.SelectedItem == null)
             {
-                IDItem.IsSelected = true;
+                IDCommonItem.IsSelected = true;
             }
             else
             {

@@ -32,6 +32,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 report2?.Identification?.IdentificationCommonInformation,
                 report2?.User,
                 IDItem.Name);
+            // The common information item shows exactly these two parts, so it takes the same
+            // colour.
+            IDCommonItem.Background = IDItem.Background;
 
             // Both sides are sorted by the same key before painting, so the two lists reach the
             // comparison in the same order whatever order each report stored them in.

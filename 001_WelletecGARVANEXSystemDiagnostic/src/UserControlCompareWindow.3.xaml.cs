@@ -15,8 +15,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
     public partial class UserControlCompareWindow : UserControl
     {
         /// <summary>
-        /// Adds a section entry for the second report; when o2 is null the section is recorded in
-        /// Sections1 with index 0 instead, and idx is left unchanged.
+        /// Adds a section entry for the second report; when o2 is null the section is recorded
+        /// with index 0, and idx is left unchanged.
         /// </summary>
         public void LoadIndexList2(object o2, ref int idx, TreeViewItem treeSec, object o22 = null)
         {

@@ -174,7 +174,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
                 // Section visibility from an earlier search is reset before the new one, so a
                 // previous filter cannot hide the sections.
-                Sections1.ForEach(v => { v.SearchSuit = false; v.IsFiltered = false; v.tvItem.Visibility = System.Windows.Visibility.Visible; });
+                Sections1.Concat(Sections2).ToList().ForEach(v => { v.SearchSuit = false; v.IsFiltered = false; v.tvItem.Visibility = System.Windows.Visibility.Visible; });
 
                 string sectionName = (SelectionTree.SelectedItem as System.Windows.Controls.TreeViewItem).Header.ToString();
                 await System.Threading.Tasks.Task.Run(() =>
@@ -241,7 +241,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
                         // First throws if no section in either report has the selected name.
                         // The catch below logs that error and reports it in the status line.
-                        var curSec = Enumerable.First(Sections1.Concat(Sections2).Where(c => c.Name == sectionName));
+                        // The report in which the selected section has hits comes first.
+                        var curSec = Enumerable.First(Sections1.Concat(Sections2).Where(c => c.Name == sectionName).OrderBy(c => !c.SearchSuit));
                         // если в выбранной секции ничего не найдено будем выбирать первую попавшуюся секцию, в которой найдено
                         if (!curSec.SearchSuit)
                         {

@@ -72,7 +72,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
             BuildTreeView.BuildPropertyItem(item, "Название продукта", pr.ProductName, true, true);
             BuildTreeView.BuildPropertyItem(item, "Версия продукта", pr.ProductVersion.ToString(), true);
             BuildTreeView.BuildPropertyItem(item, "Разрядность дистрибутива", pr.IsX64.ToString(), true);
-            // "hh" is the 12-hour clock without AM/PM, so 14:05 and 02:05 both show as 02:05.
             BuildTreeView.BuildPropertyItem(item, "Дата установки", pr.InstallDate.ToString("dd.MM.yyyy HH:mm:ss"), true);
             BuildTreeView.BuildPropertyItem(item, "Код языка", pr.Language.ToString(), true);
             BuildTreeView.BuildPropertyItem(item, "Локальный путь установки", pr.InstallLocation, true);

@@ -48,7 +48,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
 
                     // Заполнение полок дерева
                     // Название процесса
-                    BuildTreeView.BuildPropertyItem(Item, "Название процесса", p.Name, true);
+                    BuildTreeView.BuildPropertyItem(Item, "Название процесса", p.Name, true, true);
                     // Идентификатор процесса
                     BuildTreeView.BuildPropertyItem(Item, "Идентификатор процесса", p.ProcessId);
                     // Идентификатор родительского процесса
@@ -60,7 +60,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
                     // Версия исполняемого файла
                     BuildTreeView.BuildPropertyItem(Item, "Версия исполняемого файла", p.Version);
                     // Командная строка
-                    BuildTreeView.BuildPropertyItem(Item, "Командная строка", p.CommandLine, true);
+                    BuildTreeView.BuildPropertyItem(Item, "Командная строка", p.CommandLine, true, true);
                     // Размер рабочей области
                     BuildTreeView.BuildPropertyItem(Item, "Размер рабочей области", p.WorkingSetSize);
                     
