@@ -1,17 +1,20 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 
 namespace Welletec.GARVANEX.SystemDiagnostic
 {
     /// <summary>
-    /// Результат проверки раздела отчета: имя раздела и найденные ошибки
+    /// Результат проверки раздела отчета: имя раздела и найденные ошибки. Замена ошибок видна привязанному списку.
     /// </summary>
-    public class WarningModel
+    public class WarningModel : INotifyPropertyChanged
     {
         internal const string Required = "Не удалось получить значение «{0}»";
 
         private IEnumerable<ValidationResult> errors;
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public WarningModel(string sectionName, IEnumerable<ValidationResult> errors)
         {
@@ -24,7 +27,11 @@ namespace Welletec.GARVANEX.SystemDiagnostic
         public IEnumerable<ValidationResult> Errors
         {
             get => errors;
-            set => errors = value ?? Enumerable.Empty<ValidationResult>();
+            set
+            {
+                errors = value ?? Enumerable.Empty<ValidationResult>();
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Errors)));
+            }
         }
 
         /// <summary>

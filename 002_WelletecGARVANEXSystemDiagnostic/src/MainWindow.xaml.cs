@@ -790,7 +790,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             Properties.Settings.Default.Top = this.Top;
             Properties.Settings.Default.Width = this.Width;
             Properties.Settings.Default.Height = this.Height;
-            Properties.Settings.Default.Save();
+            // A silent export (two or more arguments) only flashes the window and keeps the saved
+            // geometry.
+            if (System.Environment.GetCommandLineArgs().Length < 3) Properties.Settings.Default.Save();
             ReportLogger.SendLogMessage($"{GetType().Name}: Window_Closing end", MessageTypes.Debug);
         }
 

@@ -155,14 +155,14 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         }
 
         /// <summary>
-        /// A definite GetAll value is copied to every section except ID. The indeterminate state
-        /// changes nothing.
+        /// A definite GetAll value is copied to every section. The indeterminate state changes
+        /// nothing.
         /// </summary>
         void GetAllCheckClick(object sender, RoutedEventArgs e)
         {
             var checks = SettingsPanel.Children.Cast<CheckBox>().ToList();
             if (GetAllCheck.IsChecked.HasValue)
-                checks.ForEach(c => { if (c.Name != nameof(GetIDCheck)) c.IsChecked = GetAllCheck.IsChecked; });
+                checks.ForEach(c => c.IsChecked = GetAllCheck.IsChecked);
         }
 
         /// <summary>

@@ -14,6 +14,11 @@ namespace Welletec.GARVANEX.SystemDiagnostic
 
         public List<RegistryKeyInfo> RegistryKeys { get; set; } = new List<RegistryKeyInfo>();
 
+        /// <summary>
+        /// Все собранные ветки текстом, как при экспорте реестра
+        /// </summary>
+        public override string ToString() => string.Concat(RegistryKeys.Select(c => c.ToString()));
+
         public WarningModel Validate() =>
             WarningModel.Check("Реестр", this, RegistryKeys.Count == 0 && WelletecAppRegistrySections.Count == 0 ? "Не найдено ни одной ветки реестра" : null);
     }

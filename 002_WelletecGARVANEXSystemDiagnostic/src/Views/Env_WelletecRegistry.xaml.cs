@@ -127,9 +127,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             {
                 RegistryShow.Text = (item.DataContext as WelletecAppRegistry).ToString();
             }
-            if (item.DataContext is Registry)
+            if (item.DataContext is RegistryInfo)
             {
-                RegistryShow.Text = (item.DataContext as Registry).ToString();
+                RegistryShow.Text = (item.DataContext as RegistryInfo).ToString();
             }
         }
 

@@ -24,8 +24,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         public SearchResultContainer GetSearchResultData(string text)
         {
 
-            // Only UserName is upper-cased before comparing. Session, ID, Status, Idle and the
-            // login-time text are compared against the upper-cased query exactly as they are.
+            // The query and the text fields are upper-cased, so matching ignores case.
             text = text.ToUpper();
             SearchResultContainer result = new SearchResultContainer();
             // The else-if chain adds at most one result row per user. It checks fields in this
@@ -36,16 +35,16 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 if (itm.UserName.ToUpper().Contains(text))
                     result.Data.Add(new SearchResultRow(itm, itm.UserName, "", "", "Name", "ПОЛЬЗОВАТЕЛЬ", itm.UserName));
                 else
-             if (itm.Session.Contains(text))
+             if (itm.Session.ToUpper().Contains(text))
                     result.Data.Add(new SearchResultRow(itm, itm.Session, "", "", "Session", " СЕАНС", itm.Session));
                 else
             if (itm.ID.Contains(text))
                     result.Data.Add(new SearchResultRow(itm, itm.ID, "", "", "ID", " ID", itm.ID));
                 else
-            if (itm.Status.Contains(text))
+            if (itm.Status.ToUpper().Contains(text))
                     result.Data.Add(new SearchResultRow(itm, itm.Status, "", "", "Status", " СТАТУС", itm.Status));
                 else
-            if (itm.Idle.Contains(text))
+            if (itm.Idle.ToUpper().Contains(text))
                     result.Data.Add(new SearchResultRow(itm, itm.Idle, "", "", "Idle", " БЕЗДЕЙСТВ.", itm.Idle));
                 else
             if (itm.LoginTime.ToString().Contains(text))
