@@ -112,21 +112,25 @@ namespace Welletec.GARVANEX.SystemDiagnostic
         public IEnumerable<WarningModel> ValidateAll()
         {
             List<WarningModel> result = new List<WarningModel>();
+            void Each<T>(List<T> items, System.Func<T, WarningModel> validate)
+            {
+                if (items != null) result.AddRange(items.Select(validate));
+            }
             if (Identification?.IdentificationCommonInformation != null) result.Add(Identification.Validate());
             if (User != null) result.Add(User.Validate());
             if (OperatingSystem != null)
             {
                 if (OperatingSystem.CommonInformation != null) result.Add(OperatingSystem.CommonInformation.Validate());
-                result.AddRange(OperatingSystem.MicrosoftNet?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
-                result.AddRange(OperatingSystem.WindowsUpdates?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
-                result.AddRange(OperatingSystem.ServerComponents?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
+                Each(OperatingSystem.MicrosoftNet, c => c.Validate());
+                Each(OperatingSystem.WindowsUpdates, c => c.Validate());
+                Each(OperatingSystem.ServerComponents, c => c.Validate());
             }
             if (Environment != null)
             {
-                result.AddRange(Environment.Variables?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
-                result.AddRange(Environment.Processes?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
-                result.AddRange(Environment.Services?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
-                result.AddRange(Environment.Networks?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
+                Each(Environment.Variables, c => c.Validate());
+                Each(Environment.Processes, c => c.Validate());
+                Each(Environment.Services, c => c.Validate());
+                Each(Environment.Networks, c => c.Validate());
                 if (Environment.InstalledProducts != null) result.Add(Environment.InstalledProducts.Validate());
                 if (Environment.KOMPAS3DX64 != null) result.Add(Environment.KOMPAS3DX64.Validate());
                 if (Environment.KOMPAS3DX86 != null) result.Add(Environment.KOMPAS3DX86.Validate());
@@ -139,11 +143,11 @@ namespace Welletec.GARVANEX.SystemDiagnostic
                 if (Hardware.BIOS != null) result.Add(Hardware.BIOS.Validate());
                 if (Hardware.Memory != null) result.Add(Hardware.Memory.Validate());
                 if (Hardware.DxDiag != null) result.Add(Hardware.DxDiag.Validate());
-                result.AddRange(Hardware.Processors?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
-                result.AddRange(Hardware.VideoControllers?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
-                result.AddRange(Hardware.Monitors?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
-                result.AddRange(Hardware.Printers?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
-                result.AddRange(Hardware.HardDrives?.Select(c => c.Validate()) ?? Enumerable.Empty<WarningModel>());
+                Each(Hardware.Processors, c => c.Validate());
+                Each(Hardware.VideoControllers, c => c.Validate());
+                Each(Hardware.Monitors, c => c.Validate());
+                Each(Hardware.Printers, c => c.Validate());
+                Each(Hardware.HardDrives, c => c.Validate());
             }
             if (FileSystem != null) result.Add(FileSystem.Validate());
             if (FileSystemSystemLogs != null) result.Add(FileSystemSystemLogs.Validate());
