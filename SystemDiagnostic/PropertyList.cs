@@ -17,13 +17,10 @@ namespace Welletec.GARVANEX.SystemDiagnostic
             PropertyName = propertyName;
         }
 
-        [Display(AutoGenerateField = false)]
         public string PropertyName { get; }
 
-        [Display(Name = "Параметр")]
         public string Header { get; set; } = "";
 
-        [Display(Name = "Значение")]
         public string StrValue { get; set; } = "";
     }
 

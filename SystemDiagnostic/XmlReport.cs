@@ -99,8 +99,8 @@ namespace Welletec.GARVANEX.SystemDiagnostic
 
         private static void Write(Report report, Stream stream)
         {
-            // Тексты журналов и файлов могут содержать символы, недопустимые в XML: они записываются ссылками
-            using (XmlWriter writer = XmlWriter.Create(stream, new XmlWriterSettings { Indent = true, CheckCharacters = false }))
+            // Тексты журналов и файлов могут содержать символы, недопустимые в XML, и переводы строк \r\n: они записываются ссылками, чтобы прочитаться без изменений
+            using (XmlWriter writer = XmlWriter.Create(stream, new XmlWriterSettings { Indent = true, CheckCharacters = false, NewLineHandling = NewLineHandling.Entitize }))
             {
                 serializer.Serialize(writer, report);
             }

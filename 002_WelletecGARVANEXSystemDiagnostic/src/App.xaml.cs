@@ -182,19 +182,21 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                 {
                     Report.GetMD5 = args.RegexContains(MD5Key);
 
-                    try
+                    // Without /s the period keeps its default.
+                    if (args.RegexContains(SL))
                     {
-                        // If there is no /s switch, its index is -1, so the value read is args[0],
-                        // the first argument.
-                        Report.SystemTime = long.Parse(args[args.RegexIndexOf(SL) + 1]);
-                    }
-                    catch when (long.Parse(args[args.RegexIndexOf(SL) + 1]) < 0)
-                    {
-                        Report.SystemTime = long.Parse(args[args.RegexIndexOf(SL) + 1]) * -1;
-                    }
-                    catch
-                    {
-                        Report.SystemTime = 0;
+                        try
+                        {
+                            Report.SystemTime = long.Parse(args[args.RegexIndexOf(SL) + 1]);
+                        }
+                        catch when (long.Parse(args[args.RegexIndexOf(SL) + 1]) < 0)
+                        {
+                            Report.SystemTime = long.Parse(args[args.RegexIndexOf(SL) + 1]) * -1;
+                        }
+                        catch
+                        {
+                            Report.SystemTime = 0;
+                        }
                     }
 
                     // && binds tighter than ||, so two arguments (/x and its path), or three that
@@ -210,6 +212,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                         mainVM.ReportVM.Report = new Report().GetReport(args.RegexContains(ID), args.RegexContains(OS), args.RegexContains(E),
                                               args.RegexContains(HW), args.RegexContains(US), args.RegexContains(FS), args.RegexContains(SL), null, null);
                     }
+                    // The version is set as in the interactive run.
+                    mainVM.ReportVM.Report.Version = mainVM.GetVersion();
 
                     try
                     {

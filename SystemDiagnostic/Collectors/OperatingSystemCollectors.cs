@@ -63,7 +63,7 @@ namespace Welletec.GARVANEX.SystemDiagnostic
                 info.Version = WmiReader.Text(os, "Version");
                 info.OSArchitecture = WmiReader.Text(os, "OSArchitecture");
                 info.DepPolicy = WmiReader.Text(os, "DataExecutionPrevention_SupportPolicy");
-                info.AvailablePhysicalMemory = WmiReader.Text(os, "FreePhysicalMemory");
+                info.AvailablePhysicalMemory = os["FreePhysicalMemory"] == null ? "" : (Convert.ToUInt64(os["FreePhysicalMemory"]) * 1024).ToString();
                 info.SystemDriveLetter = WmiReader.Text(os, "SystemDrive");
                 info.LastBootUpTime = ManagementDateTimeConverter.ToDateTime((string)os["LastBootUpTime"]);
             });

@@ -55,17 +55,35 @@ namespace Welletec.GARVANEX.SystemDiagnostic.Tests
         }
 
         [Fact]
-        public void WindowsOnlyCollectorLeavesEmptySectionThatValidateReports()
+        public void WindowsOnlyCollectorsLeaveEmptySectionsThatValidateReports()
         {
             if (OperatingSystem.IsWindows()) return;
             HardwareInfo hardware = new HardwareInfo();
+            EnvironmentInfo environment = new EnvironmentInfo();
+            Report report = new Report();
 
             hardware.GetBIOS();
             hardware.GetProcessors();
+            environment.GetRegistry();
+            environment.GetKOMPAS3DX64();
+            environment.GetInstalledProducts();
+            environment.GetServices();
+            report.GetFileSystemLogs();
 
             Assert.Equal(new BIOSInfo(), hardware.BIOS);
             Assert.NotEmpty(hardware.BIOS.Validate().Errors);
             Assert.Empty(hardware.Processors);
+            Assert.Empty(environment.Registry.WelletecAppRegistrySections);
+            Assert.Empty(environment.Registry.RegistryKeys);
+            Assert.NotEmpty(environment.Registry.Validate().Errors);
+            Assert.Empty(environment.KOMPAS3DX64.RegistrySubKeys);
+            Assert.NotEmpty(environment.KOMPAS3DX64.Validate().Errors);
+            Assert.Empty(environment.InstalledProducts.Items);
+            Assert.NotEmpty(environment.InstalledProducts.Validate().Errors);
+            Assert.Empty(environment.Services);
+            Assert.Empty(report.FileSystemSystemLogs.EventLogs);
+            Assert.Equal(Report.SystemTime, report.FileSystemSystemLogs.SystemTime);
+            Assert.NotEmpty(report.FileSystemSystemLogs.Validate().Errors);
         }
     }
 }

@@ -85,31 +85,5 @@ namespace Welletec.GARVANEX.SystemDiagnostic.Tests
                 Directory.Delete(home, true);
             }
         }
-
-        [Fact]
-        public void WindowsOnlyCollectorsLeaveEmptySectionsThatValidateReports()
-        {
-            if (OperatingSystem.IsWindows()) return;
-            EnvironmentInfo environment = new EnvironmentInfo();
-            Report report = new Report();
-
-            environment.GetRegistry();
-            environment.GetKOMPAS3DX64();
-            environment.GetInstalledProducts();
-            environment.GetServices();
-            report.GetFileSystemLogs();
-
-            Assert.Empty(environment.Registry.WelletecAppRegistrySections);
-            Assert.Empty(environment.Registry.RegistryKeys);
-            Assert.NotEmpty(environment.Registry.Validate().Errors);
-            Assert.Empty(environment.KOMPAS3DX64.RegistrySubKeys);
-            Assert.NotEmpty(environment.KOMPAS3DX64.Validate().Errors);
-            Assert.Empty(environment.InstalledProducts.Items);
-            Assert.NotEmpty(environment.InstalledProducts.Validate().Errors);
-            Assert.Empty(environment.Services);
-            Assert.Empty(report.FileSystemSystemLogs.EventLogs);
-            Assert.Equal(Report.SystemTime, report.FileSystemSystemLogs.SystemTime);
-            Assert.NotEmpty(report.FileSystemSystemLogs.Validate().Errors);
-        }
     }
 }

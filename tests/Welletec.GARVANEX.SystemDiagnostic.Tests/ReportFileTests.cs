@@ -21,7 +21,7 @@ namespace Welletec.GARVANEX.SystemDiagnostic.Tests
             report.Hardware.BaseBoard = new BaseBoardInfo { Manufacturer = "ACME", Product = "B1" };
             report.Hardware.DxDiag = new DxDiagInfo { Xml = "<?xml version=\"1.0\"?><DxDiag><SystemInformation/></DxDiag>" };
             report.User = new UserInfo { SID = "S-1-5-21", UserIsAdmin = "True" };
-            report.FileSystem = new FileSystemInfo { Folders = { new FolderInfo { Name = "C:\\WELLETEC", Files = { new FileItemInfo { Name = "a.ini", Extension = ".ini", Path = "C:\\WELLETEC\\a.ini", Content = "[x]" } } } } };
+            report.FileSystem = new FileSystemInfo { Folders = { new FolderInfo { Name = "C:\\WELLETEC", Files = { new FileItemInfo { Name = "a.ini", Extension = ".ini", Path = "C:\\WELLETEC\\a.ini", Content = "[x]\r\na=1\r\n" } } } } };
             report.FileSystemSystemLogs = new EventLogSystemInfo { SystemTime = 3600000, EventLogs = { new EventLogInfo { EventLogName = "Application", Events = { new EventInfo { Id = "1000", TimeCreated = DateTime.Today } } } } };
             return report;
         }
