@@ -121,16 +121,15 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     bool found = false;
                     TreeViewModel elementFound = null;
 
-                    // Upper-cased here, but the comparisons below do not upper-case the list side,
-                    // so only entries whose path and header are already upper case can match.
+                    // Path and header are compared upper-cased on both sides.
                     string elementFullPath = (element.GetPath() + element.Header).ToUpper();
                     if (fundamentalHash != 0)    //Если элемент ключевой - поиск по пути и хэшу
                     {
-                        foreach (var item in list.Where(p => p.Path + p.Header == elementFullPath).ToList())
+                        foreach (var item in list.Where(p => (p.Path + p.Header).ToUpper() == elementFullPath).ToList())
                         {
                             // When the element itself is sought, the first path match is taken
                             // without comparing hashes.
-                            if (tSought.Destination == itemDestination.element && item.Path + item.Header == elementFullPath)
+                            if (tSought.Destination == itemDestination.element && (item.Path + item.Header).ToUpper() == elementFullPath)
                             {
                                 found = true;
                                 elementFound = item.tvItem;
@@ -164,7 +163,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     // Takes the first entry with the same full path, ignoring content.
                     if (!found)   //если не найдено - поиск по полному пути
                     {
-                        foreach (var item in list.Where(p => p.Path + p.Header == elementFullPath).ToList())
+                        foreach (var item in list.Where(p => (p.Path + p.Header).ToUpper() == elementFullPath).ToList())
                         {
                             found = true;
                             elementFound = item.tvItem;

@@ -37,11 +37,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         public TreeViewModel Parent { get; set; }
         public Brush Background
         {
-            // A brush set directly is shown until the next tint; otherwise the colour depends on
-            // Tint. Any unlisted value falls back to the not-compared brush.
+            // The colour depends on Tint alone. Any unlisted value falls back to the not-compared
+            // brush.
             get
             {
-                if (background != null) return background;
                 if (tint == compareResult.noCompared) return Comparer.noComparedBrush;
                 else if (tint == compareResult.eqv) return Comparer.eqvBrush;
                 else if (tint == compareResult.noEqv) return Comparer.noEqvBrush;
@@ -52,7 +51,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             {
                 if (background == value) return;
                 background = value;
-                OnPropertyChanged("Background");
             }
 
         }
@@ -105,8 +103,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             {
                 if (tint == value) return;
                 tint = value;
-                // A new tint takes over from a brush set directly through Background.
-                background = null;
                 if (PropertyChanged != null)
                 {
                     // Background is computed from tint, so its binding must be refreshed as well.

@@ -172,9 +172,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 IndexList2?.ForEach(c => { c.SearchSuit = false; c.SearchAncestorSuit = false; });
                 comparer.SearchTotal = 0;
 
-                // Section visibility from an earlier search is reset before the new one, so a
-                // previous filter cannot hide the sections.
-                Sections1.Concat(Sections2).ToList().ForEach(v => { v.SearchSuit = false; v.IsFiltered = false; v.tvItem.Visibility = System.Windows.Visibility.Visible; });
+                // Section visibility and the tree items' marks from an earlier search are reset
+                // before the new one, so a previous filter cannot hide the sections.
+                Sections1.Concat(Sections2).ToList().ForEach(v => { v.SearchSuit = false; v.IsFiltered = false; v.tvItem.Visibility = System.Windows.Visibility.Visible; v.tvaList.ForEach(tva => tva.item.SearchSuit = false); });
 
                 string sectionName = (SelectionTree.SelectedItem as System.Windows.Controls.TreeViewItem).Header.ToString();
                 await System.Threading.Tasks.Task.Run(() =>
@@ -211,6 +211,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 }
                 else
                 {
+                    // Set once per search, also when a search is already active, so that the pages
+                    // re-read SearchString.
+                    comparer.SearchIsActive = true;
                     if(comparer.SearchThisSectionOnly)
                     {
                         ShowSearchedItems1(sender, null);
@@ -299,8 +302,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     found.Add(item);
                     section.SearchSuit = true;
                     comparer.SearchTotal++;
-                    if (!comparer.SearchIsActive)
-                        comparer.SearchIsActive = true;
                 }
             }
         }

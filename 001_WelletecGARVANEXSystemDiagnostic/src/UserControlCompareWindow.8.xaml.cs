@@ -82,12 +82,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                                     ReportLogger.SendLogMessage(GetType().Name + ": OnItemSelected(" + sectionName + ") ПЕРЕД CompareAndPaint", MessageTypes.Information);
                                     // Comparison runs only after both trees are filled in this
                                     // same task, so both sides exist before painting.
-                                    // The pages are WPF objects, so they are compared on the UI thread.
-                                    Dispatcher.Invoke(new Action(() => o1.CompareAndPaint(o1, o2)));
+                                    o1.CompareAndPaint(o1, o2);
                                     // The second pair is compared only when both sides are
                                     // present; a one-sided second pair is loaded but not painted.
                                     if ((o11 != null) && (o22 != null))
-                                        Dispatcher.Invoke(new Action(() => o11.CompareAndPaint(o11, o22)));
+                                        o11.CompareAndPaint(o11, o22);
                                     // Marks the section so reselecting it does not paint the
                                     // differences a second time.
                                     currentSection.IsPainted = true;

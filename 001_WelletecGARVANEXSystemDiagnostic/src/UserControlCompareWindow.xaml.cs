@@ -191,6 +191,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             {
                 c.tvItem.Visibility = Visibility.Visible;
                 c.IsPainted = false;
+                c.tvaList.ForEach(t => t.item.Tint = compareResult.noCompared);
             });
             ReportLogger.SendLogMessage(this.GetType().Name + ": RESET LEFT");
         }
@@ -209,6 +210,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             {
                 c.tvItem.Visibility = Visibility.Visible;
                 c.IsPainted = false;
+                c.tvaList.ForEach(t => t.item.Tint = compareResult.noCompared);
             });
         }
 

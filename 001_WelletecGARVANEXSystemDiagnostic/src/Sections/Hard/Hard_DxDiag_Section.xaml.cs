@@ -110,8 +110,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
             {
                 // Both objects must be Hard_DxDiag_Section; another type makes the cast null and
                 // the catch below absorbs the exception. A null DataContext on either side means
-                // no tree was loaded, so nothing is painted.
-                if((o1 as Hard_DxDiag_Section).DataContext!=null && (o2 as Hard_DxDiag_Section).DataContext != null)
+                // no tree was loaded, so nothing is painted. DataContext is read on the UI thread: the
+                // comparison runs in a background task.
+                if(Dispatcher.Invoke(() => (o1 as Hard_DxDiag_Section).DataContext!=null && (o2 as Hard_DxDiag_Section).DataContext != null))
                 {
                     List <TreeViewItemContainer> Tree1 = new List<TreeViewItemContainer>();
                     List<TreeViewItemContainer> Tree2 = new List<TreeViewItemContainer>();

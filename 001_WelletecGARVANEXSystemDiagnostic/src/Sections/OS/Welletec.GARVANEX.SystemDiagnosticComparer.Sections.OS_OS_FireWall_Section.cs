@@ -84,12 +84,13 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.OS
                     {
                         foreach (TreeViewModel rightProfileApp in rightProfile.Items)
                         {
-                            // Only the first child of each item is compared. Every item here must
-                            // have at least one child or Items[0] throws.
+                            // Only the first child of each item is compared; an item without children
+                            // (no applications) holds nothing to compare.
+                            if (!leftProfileApp.HasItems || !rightProfileApp.HasItems) continue;
                             TreeViewModel leftProfileLeftApp = leftProfileApp.Items[0] as TreeViewModel;
                             TreeViewModel rightProfileLeftApp = rightProfileApp.Items[0] as TreeViewModel;
-                            //если есть эквивалентные профили
-                            if (leftProfileLeftApp.DataContext.ToString() == rightProfileLeftApp.DataContext.ToString())
+                            //если есть эквивалентные профили; у узлов приложений нет DataContext - сравниваются их заголовки
+                            if ((leftProfileLeftApp.DataContext ?? leftProfileLeftApp.Header).ToString() == (rightProfileLeftApp.DataContext ?? rightProfileLeftApp.Header).ToString())
                             {
                                 leftProfileApp.Tint = compareResult.eqv;
                                 leftProfileLeftApp.Tint = compareResult.eqv;
