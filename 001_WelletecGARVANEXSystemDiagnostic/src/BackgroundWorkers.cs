@@ -72,6 +72,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
                     if (parametr is string)
                     {
+                        dialog1Cancelled = false;
                         // Parallel.Invoke runs the loader and the progress poller side by side and
                         // returns only when both have finished.
                         Parallel.Invoke(() =>
@@ -218,6 +219,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
                     if (parametr is string)
                     {
+                        dialog2Cancelled = false;
 
                         Parallel.Invoke(() =>
                         {

@@ -94,7 +94,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         {
             // Upper-cased on read, so the Contains check and the item comparison below both work
             // case-insensitively. The stored value keeps its original case.
-            get { return ((string)GetValue(SearchStringDependencyProperty)).ToUpper(); }
+            get { return ((string)GetValue(SearchStringDependencyProperty))?.ToUpper(); }
             set { SetValue(SearchStringDependencyProperty, value); }
         }
 
@@ -123,6 +123,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         /// decide whether the plain text must be rebuilt.
         /// </summary>
         private bool highlight;
+
+        /// <summary>
+        /// The text that the plain content was last built from.
+        /// </summary>
+        private string plainText;
 
         /// <summary>
         /// Перерисовывает контрол
@@ -208,10 +213,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                  // Counted on every call, including those that leave the content unchanged.
                  emptyCounter += 1;
             
-            // If no highlight is shown and inlines already exist, the current content is left
-            // untouched.
+            // If no highlight is shown and inlines of the same text already exist, the current
+            // content is left untouched.
             if (!highlight)
-                if (Inlines.Count() > 0)
+                if (Inlines.Count() > 0 && plainText == Text)
                     return;
 
             // Whitespace-only or empty text becomes a single empty run, so no highlighted runs
@@ -232,6 +237,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             // Resetting the flag lets later calls keep this plain content instead of rebuilding
             // it.
             highlight = false;
+            plainText = Text;
 
 
         }

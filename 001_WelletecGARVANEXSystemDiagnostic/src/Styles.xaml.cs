@@ -162,10 +162,14 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
                 var pr = System.Diagnostics.Process.Start(fn);
                 // Blocks the UI thread until the started program exits, so the temp file is
-                // deleted only after it is closed.
-                pr.WaitForExit();
+                // deleted only after it is closed. A viewer that was already running gives no
+                // process, and the file stays for it.
+                if (pr != null)
+                {
+                    pr.WaitForExit();
 
-                System.IO.File.Delete(fn);
+                    System.IO.File.Delete(fn);
+                }
             }
             catch
             {
@@ -188,9 +192,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     System.IO.File.WriteAllText(fn, file.Content);
 
                     var pr = System.Diagnostics.Process.Start(fn);
-                    pr.WaitForExit();
+                    if (pr != null)
+                    {
+                        pr.WaitForExit();
 
-                    System.IO.File.Delete(fn);
+                        System.IO.File.Delete(fn);
+                    }
                 }
                 catch
                 {

@@ -13,19 +13,18 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
     public partial class UserControlCompareWindow
     {
         /// <summary>
-        /// Clears the search marks on both index lists. The foreach throws if either list is null,
-        /// because ?.Where gives null.
+        /// Clears the search marks on both index lists; a list that is null is skipped.
         /// </summary>
         void IDItemSelected(object sender, System.Windows.RoutedEventArgs args)
         {
-            foreach (var item in IndexList1?.Where(c => c.SearchSuit))
+            foreach (var item in IndexList1?.Where(c => c.SearchSuit) ?? Enumerable.Empty<IndexItem>())
                 item.SearchSuit = false;
-            foreach (var item in IndexList1?.Where(c => c.SearchAncestorSuit))
+            foreach (var item in IndexList1?.Where(c => c.SearchAncestorSuit) ?? Enumerable.Empty<IndexItem>())
                 item.SearchAncestorSuit = false;
 
-            foreach (var item in IndexList2?.Where(c => c.SearchSuit))
+            foreach (var item in IndexList2?.Where(c => c.SearchSuit) ?? Enumerable.Empty<IndexItem>())
                 item.SearchSuit = false;
-            foreach (var item in IndexList2?.Where(c => c.SearchAncestorSuit))
+            foreach (var item in IndexList2?.Where(c => c.SearchAncestorSuit) ?? Enumerable.Empty<IndexItem>())
                 item.SearchAncestorSuit = false;
         }
 
@@ -280,6 +279,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         /// </summary>
         void SetNIC(IndexItem secNIC, bool isInner = false)
         {
+            string section = secNIC.Section;
             if (comparer.Info1 != null)
             {
                 foreach (IndexItem item in IndexList1List())
@@ -288,11 +288,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 // Looks up the node in this list by Section, so a node passed in from the other
                 // tree still resolves. FirstOrDefault gives null when there is no match, and the
                 // next call receives that null.
-                secNIC = IndexList1.Where(c => c.Section == secNIC.Section).FirstOrDefault();
+                secNIC = IndexList1.Where(c => c.Section == section).FirstOrDefault();
                 foreach (IndexItem item in IndexList1List(secNIC))
                     item.IsExpanded = true;
 
-                if (isInner)
+                if (isInner && secNIC != null)
                 {
                     secNIC.tvItem.BringIntoView();
                     SelectedSectionItem(secNIC.Section);
@@ -303,13 +303,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 foreach (IndexItem item in IndexList2List())
                     item.IsExpanded = false;
 
-                // Looks up by the Section of the node found for list 1, which equals the passed
-                // one when both are found.
-                secNIC = IndexList2.Where(c => c.Section == secNIC.Section).FirstOrDefault();
+                // Looks up by the Section of the passed node, also when list 1 has no such node.
+                secNIC = IndexList2.Where(c => c.Section == section).FirstOrDefault();
                 foreach (IndexItem item in IndexList2List(secNIC))
                     item.IsExpanded = true;
 
-                if (isInner)
+                if (isInner && secNIC != null)
                 {
                     secNIC.tvItem.BringIntoView();
                     SelectedSectionItem(secNIC.Section);

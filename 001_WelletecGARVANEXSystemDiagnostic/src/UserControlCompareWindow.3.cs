@@ -77,7 +77,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             // The count reads s1List and s2List whenever their switch is set, so the matching
             // index list must not be null then.
             comparer.SearchTotal = (Comparer.switch1 ? s1List.Count() : 0) + (Comparer.switch2 ? s2List.Count() : 0);
-  
+            // The marks of an earlier search are cleared before the new ones are set.
+            IndexList1?.ForEach(c => { c.SearchSuit = false; c.SearchAncestorSuit = false; });
+            IndexList2?.ForEach(c => { c.SearchSuit = false; c.SearchAncestorSuit = false; });
 
             if (comparer.SearchTotal > 0)
             {

@@ -55,7 +55,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     return;
                 }
 
-                if (o11.Count + o12.Count != o21.Count + o22.Count)
+                if (o11.Count != o21.Count || o12.Count != o22.Count)
                 {
                     item.Background = Comparer.noEqvBrush;
                     return;

@@ -31,8 +31,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             }
 
             // Count is read through dynamic, so an IEnumerable without a Count member throws at
-            // run time.
-            if (o1 is IEnumerable   &&   o2 is IEnumerable)
+            // run time; strings are compared whole below.
+            if (o1 is IEnumerable   &&   o2 is IEnumerable   &&   !(o1 is string))
             {
                 // An empty list on one side and a non-empty one on the other is treated as missing
                 // data, not as a difference, and is logged as REPORT rather than PAUSE.
@@ -52,10 +52,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 // iterator
                 for (int i = 0; i < o1_d.Count; i++)
                 {
-                    // With dynamic operands != resolves at run time; for reference-type elements
-                    // without an overloaded operator it compares references, so equal-content
-                    // objects count as different.
-                    if (o1_d[i] != o2_d[i])
+                    // Elements are compared with Equals, so reference-type elements without an
+                    // overloaded operator that are equal in content count as equal.
+                    if (!Equals((object)o1_d[i], (object)o2_d[i]))
                     {
                         // Element texts are cut to 225 characters before logging to keep the log
                         // line bounded.

@@ -144,6 +144,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             Sections2 = new List<IndexSection>();
 
             comparer = new Comparer();
+            DataContext = comparer;
         }
 
         public UserControlCompareWindow(string filePath) : this()

@@ -44,9 +44,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.NewTree.NewTreeModel
          
         public void AddChild(NewTreeModelBase child)
         {
-            // Contains uses the overridden Equals, so a child matching an existing one by name,
-            // value and section is skipped and keeps its old Parent.
-            if (!_children.Contains(child))
+            // Only the same node is skipped: a sibling equal by name, value and section (two
+            // identical processors, two sessions of one user) is a child of its own.
+            if (!_children.Exists(c => ReferenceEquals(c, child)))
             {
                 _children.Add(child);
                 child.Parent = this;

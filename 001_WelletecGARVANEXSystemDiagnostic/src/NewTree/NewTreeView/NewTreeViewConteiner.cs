@@ -38,11 +38,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.NewTree.NewTreeView
         }
 
         /// <summary>
-        /// Callers receive the inner StackPanel, not the scroll viewer built around it.
+        /// Callers receive the scroll viewer built around the inner StackPanel, which is already
+        /// its content.
         /// </summary>
-        public StackPanel GetConteiner()
+        public ScrollViewer GetConteiner()
         {
-            return _conteiner;
+            return _scrollViewer;
         }
     }
 }

@@ -83,9 +83,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
             if (Item.Parent!=null)
             {
                 TreeViewModel Parent = Item.Parent;
-                // Only parents not yet compared are repainted. After the first leaf under a parent
-                // paints it, the other sibling leaves stop there and the walk up ends.
-                if(Parent.Tint==compareResult.noCompared) {
+                // Parents already marked different stay so and end the walk up; the others are
+                // repainted, so a later subtree with differences still marks its ancestors.
+                if(Parent.Tint!=compareResult.noEqv) {
                     // A parent is marked different when any direct child is different. Otherwise
                     // it is marked equal.
                     if(Parent.Items.Cast<TreeViewModel>().Any(c => c.Tint==compareResult.noEqv))
