@@ -503,7 +503,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 if (res.Key.ToString().Equals(args.Name.Split(',')[0].Replace('.', '_')) ||
                     res.Key.ToString().Equals(args.Name.Split(',')[0].Replace('.', '_')+"1"))
                 {
-                     MessageBox.Show("entry = " + res.Key.ToString());
+                     SysDiag.ReportLogger.SendLogMessage("entry = " + res.Key.ToString(), SysDiag.MessageTypes.Information);
                      // The resource value must be the raw assembly bytes; any other resource type
                      // makes this cast throw.
                      return Assembly.Load((byte[])res.Value);

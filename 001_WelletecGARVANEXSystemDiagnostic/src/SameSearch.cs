@@ -105,11 +105,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     {
                         foreach (var item in list.Where(c => (c.Path).ToUpper() == soughtPath.ToUpper()).ToList())
                             result.Add(item.tvItem);
-                        // Several items share the path, so exact path plus header matches are
-                        // appended; those items are already in the list, so the result can hold
-                        // duplicates.
-                        if (result.Count() > 1)
+                        // Several items share the path, so the result is narrowed to the exact
+                        // path plus header matches, when there are any.
+                        if (result.Count() > 1 && list.Any(c => (c.Path + c.Header).ToUpper() == (soughtPath + tSought.Header).ToUpper()))
                         {
+                            result.Clear();
                             foreach (var item in list.Where(c => (c.Path + c.Header).ToUpper() == (soughtPath + tSought.Header).ToUpper()).ToList())
                                 result.Add(item.tvItem);
 

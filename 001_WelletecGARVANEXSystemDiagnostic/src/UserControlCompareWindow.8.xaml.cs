@@ -58,9 +58,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     
                     await Task.Run(() => // запуск в отдельном потоке
                     {
-                        // Exceptions inside the background work are caught here so the awaited
-                        // task completes normally; execution then continues with the search
-                        // display and content assignment below.
+                        // Exceptions inside the background work are logged here with the step
+                        // reached and passed on, so the outer catch reports the failure instead
+                        // of showing the section as loaded.
                         try 
                         {
                             step = "4";
@@ -98,10 +98,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                             ReportLogger.SendLogMessage(GetType().Name + ": OnItemSelected.await(" + sectionName + ", step " + step + ") error: " + e.Message, MessageTypes.Error);
                             StatusReportText("Ошибка при загрузке секции: " + e.Message, -1);
 
-                            // The cursor is reset here as well as at the end, so an error in the
-                            // background leaves the busy state cleared even though the code after
-                            // the await still runs.
+                            // The cursor is reset here as well as in the outer catch, which the
+                            // rethrown error reaches; the code after the await does not run.
                             WaitCursor(false);
+                            throw;
                         }
                     });
                     // Runs after the await, back on the calling context, because showing search
@@ -126,8 +126,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             }
             catch (Exception ex)
             {
-                // Catches failures before or after the background task, including a section lookup
-                // that yields null.
+                // Catches failures before, inside or after the background task, including a section
+                // lookup that yields null.
                 ReportLogger.SendLogMessage(GetType().Name + ": OnItemSelected(" + sectionName + ", step " + step + ") error: " + ex.Message, MessageTypes.Error);
                 StatusReportText("Ошибка при загрузке секции: " + ex.Message, -1);
                 
@@ -391,9 +391,16 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         {
             // comparer may be null if the control is unloaded before any comparison was set up.
             comparer?.Clear();
-            // Resets the cursor in case a load was still in progress and left the wait cursor on.
-            Mouse.OverrideCursor = Cursors.Arrow;
+            // Clears the cursor override in case a load was still in progress and left the wait
+            // cursor on.
+            Mouse.OverrideCursor = null;
         }
+
+        /// <summary>
+        /// Set by ShowBusy and cleared by HideBusy, so a busy window that the animation thread has
+        /// not yet created when HideBusy runs is never shown.
+        /// </summary>
+        private bool busyWanted = false;
 
         private void ShowBusy()
         {
@@ -401,6 +408,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             // thread and the animation thread.
             lock (busyWindowSync)
             {
+                busyWanted = true;
                 // Only one busy window is allowed; a repeated call while it is shown does nothing.
                 if (busyWindow == null)
                 {
@@ -428,19 +436,23 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         private void AnimationThreadStartingPoint(Object position)
         {
             // Checked again under the lock because another thread may have created the window
-            // after ShowBusy started this thread.
+            // after ShowBusy started this thread, or HideBusy may already have been called.
             lock (busyWindowSync)
             {
-                if (busyWindow == null)
+                if (busyWindow == null && busyWanted)
                 {
                     busyWindow             = new Twister();
                     busyWindow.Left        = ((Point)position).X;
                     busyWindow.Top         = ((Point)position).Y;
+                    // Закрытие окна завершает цикл сообщений этого потока
+                    busyWindow.Closed     += (s, e) => ((Window)s).Dispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
                     busyWindow.Show();
                 }
+                else
+                    return;
             }
             // Runs the message loop of this thread so the busy window stays responsive while the
-            // UI thread is occupied; the loop does not return when the window closes.
+            // UI thread is occupied; the loop returns when the window closes.
             Dispatcher.Run();
         }
 
@@ -448,6 +460,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         {
             lock (busyWindowSync)
             {
+                busyWanted = false;
                 if (busyWindow != null)
                 {
                     // Close must run on the thread that owns the busy window, hence BeginInvoke on

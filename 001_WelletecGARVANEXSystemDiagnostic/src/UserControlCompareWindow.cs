@@ -59,8 +59,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     {
                         // Element texts are cut to 225 characters before logging to keep the log
                         // line bounded.
-                        string    s_1 =  LeftPart(o1_d[i].ToString(), 225);
-                        string    s_2 =  LeftPart(o2_d[i].ToString(), 225);
+                        string    s_1 =  LeftPart(((object)o1_d[i])?.ToString(), 225);
+                        string    s_2 =  LeftPart(((object)o2_d[i])?.ToString(), 225);
 
                         ReportLogger.SendLogMessage(GetType().Name + ":PaintTreeViewItem " + sectionName + " (enumerable)  Count1 = Count2 НО " + s_1 + " != another " + s_2 + "\n", MessageTypes.PAUSE);
                         item.Background = Comparer.noEqvBrush;

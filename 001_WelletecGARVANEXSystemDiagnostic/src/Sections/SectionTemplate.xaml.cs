@@ -269,8 +269,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                     {
                         sRef.SearchInfo += $"R:Аналог не совпадает {sRef_final.TotalHash} != {sRefElem.TotalHash}; ";
                         if (sRef != sRefElem)
-                            sRef.SearchInfo += $"R(P):Аналог не совпадает {sRef_final.TotalHash} != {sRefElem.TotalHash}; "; ;
-                        sRefElem.SearchInfo += $"R(>L):Аналог не совпадает {sRef_final.TotalHash} != {sRefElem.TotalHash}; "; ;
+                            sRefElem.SearchInfo += $"R(P):Аналог не совпадает {sRef_final.TotalHash} != {sRefElem.TotalHash}; "; ;
+                        sRef_final.SearchInfo += $"R(>L):Аналог не совпадает {sRef_final.TotalHash} != {sRefElem.TotalHash}; "; ;
                         sRef.Tint = compareResult.noEqv;
                         sRef_final.Tint = compareResult.noEqv;
                         sRefElem.Tint = compareResult.noEqv;

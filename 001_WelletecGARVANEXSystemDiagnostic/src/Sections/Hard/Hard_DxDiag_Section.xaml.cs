@@ -18,8 +18,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
         /// <param name="Context">Входной контекст</param>
         public Hard_DxDiag_Section(Comparer _comparer, object Context) : this(_comparer)
         {
-            // Any failure while parsing or building leaves the section with an empty tree and no
-            // error is shown.
+            // Any failure while parsing or building is logged and leaves the section with an empty
+            // tree and no DataContext, so the comparison does not take it for a loaded one.
             try
             {
                 this.DataContext = Context;
@@ -27,12 +27,14 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
                 // The Context's string form must be a whole XML document; LoadXml throws on
                 // anything else, and the catch below takes that.
                 doc.LoadXml(Context.ToString());
-                // This is the second top-level node. When the text begins with an XML declaration,
-                // that node is the document element. With no declaration and no second node,
-                // indexing throws and the catch hides it.
-                BuildTree(doc.ChildNodes[1]);
+                // The root element, whether or not the text begins with an XML declaration.
+                BuildTree(doc.DocumentElement);
             }
-            catch {}
+            catch (System.Exception ex)
+            {
+                this.DataContext = null;
+                Welletec.GARVANEX.SystemDiagnostic.ReportLogger.SendLogMessage(GetType().Name + ": BuildTree error: " + ex.Message + "\r\n" + ex.StackTrace + "\r\n", Welletec.GARVANEX.SystemDiagnostic.MessageTypes.Error);
+            }
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.NewTree.NewTreeModel.File
             // with the same Id stay distinguishable.
             NewTreeModelBase eventModel = new NewTreeModelBase($@"{eventInfo.Id} ({eventInfo.TimeCreated})", "", Section);
             eventModel.AddChild(new NewTreeModelBase("Уровень", eventInfo.LevelDisplayName, Section));
-            eventModel.AddChild(new NewTreeModelBase("Уровень", eventInfo.LevelDisplayName, Section));
+            eventModel.AddChild(new NewTreeModelBase("Дата и время", $"{eventInfo.TimeCreated}", Section));
             eventModel.AddChild(new NewTreeModelBase("Источник", eventInfo.ProviderName, Section));
             eventModel.AddChild(new NewTreeModelBase("Код события", eventInfo.Id, Section));
             eventModel.AddChild(new NewTreeModelBase("Категория задачи", eventInfo.TaskDisplayName, Section));

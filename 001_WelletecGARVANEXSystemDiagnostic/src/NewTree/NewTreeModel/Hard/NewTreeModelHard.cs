@@ -76,9 +76,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.NewTree.NewTreeModel.Hard
                     // DTD.
                     tempDoc.XmlResolver = null;
                     tempDoc.LoadXml(diagInfo.ToString());
-                    // ChildNodes[1] assumes the first node is the XML declaration and the second
-                    // is the root element.
-                    AddChild(BuildDXTree(tempDoc.ChildNodes[1]));
+                    // The root element, whether or not the text begins with an XML declaration.
+                    AddChild(BuildDXTree(tempDoc.DocumentElement));
                 }
                 catch { }
             }
