@@ -170,7 +170,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                 var SL = new Regex(@"^(\/s)(ystemlog)?$");
                 var MD5Key = new Regex(@"^(\/m)(d5)?$");
 
-                Array.ForEach<string>(args, a => { a.Trim(new char[1] { '"' }); });
+                args = Array.ConvertAll<string, string>(args, a => a.Trim(new char[1] { '"' }));
 
                 // /x is required in silent mode; without it the application exits with code -2 and
                 // builds nothing.
@@ -187,7 +187,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                     {
                         try
                         {
-                            Report.SystemTime = long.Parse(args[args.RegexIndexOf(SL) + 1]);
+                            // A negative period counts as its absolute value.
+                            Report.SystemTime = Math.Abs(long.Parse(args[args.RegexIndexOf(SL) + 1]));
                         }
                         catch when (long.Parse(args[args.RegexIndexOf(SL) + 1]) < 0)
                         {

@@ -575,6 +575,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
               (sender, e) =>
               {
                   bool stop = false;
+                  saveCancel = false;
                   // A null argument means no file was chosen. It is treated as a user cancel, not
                   // an error.
                   string patch = e.Argument as string;
@@ -605,10 +606,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                           catch (Exception ex)
                           {
                               // On failure, the exception is kept for the completion handler, and
-                              // stop is left false. The progress branch then keeps ticking until
-                              // its loop ends.
+                              // stop is set, so the progress branch ends early on failure too.
                               e.Cancel = true;
                               saveException = ex;
+                              stop = true;
                           }
                       },
                       () => 
@@ -682,6 +683,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                // Reset on every run, so an earlier save or open does not leave a stale name.
                fileName = "";
                var stop = false;
+               dialogCancelled = false;
                // A file passed at startup takes priority over the argument. It is cleared after
                // use, so later opens use the dialog path.
                if (App.StartupFileName != null && App.StartupFileName != "")

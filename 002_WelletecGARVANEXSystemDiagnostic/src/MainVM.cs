@@ -85,7 +85,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                     ReportVM.GetUSER = ReportVM.Report.User != null;
                     ReportVM.GetFILE = ReportVM.Report.FileSystem != null;
                     ReportVM.GetSYSTEM = ReportVM.Report.FileSystemSystemLogs != null;
-                    // Unlike the branch that reads the file, this count includes GetSYSTEM.
+                    // As in the branch that reads the file, this count includes GetSYSTEM.
                     ReportVM.GetAll = ReportVM.GetID && ReportVM.GetOS && ReportVM.GetENV && ReportVM.GetHARD && ReportVM.GetUSER && ReportVM.GetFILE && ReportVM.GetSYSTEM;
                     ReportVM.GetTime = true;
                     return;
@@ -155,9 +155,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                         {
                             ReportVM.GetSYSTEM = true;
                         }
-                        // GetSYSTEM is left out here, so GetAll can be true while system logs are
-                        // off.
-                        ReportVM.GetAll = ReportVM.GetID && ReportVM.GetOS && ReportVM.GetENV && ReportVM.GetHARD && ReportVM.GetUSER && ReportVM.GetFILE;
+                        // GetSYSTEM counts too, so GetAll is false while system logs are off.
+                        ReportVM.GetAll = ReportVM.GetID && ReportVM.GetOS && ReportVM.GetENV && ReportVM.GetHARD && ReportVM.GetUSER && ReportVM.GetFILE && ReportVM.GetSYSTEM;
                         try
                         {
                             // GetTime is stored under the tag name GetDebug, both when reading and
@@ -182,9 +181,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                         }
                         catch
                         {
-                            // Zero when missing or unparsable, whereas a new file and the error
-                            // path use 86400000.
-                            Report.SystemTime = 0;
+                            // When missing or unparsable, the same 86400000 as a new file and the
+                            // error path.
+                            Report.SystemTime = 86400000;
                         }
                     }
                     else

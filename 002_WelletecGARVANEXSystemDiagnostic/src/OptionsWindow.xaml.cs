@@ -172,9 +172,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         {
             try
             {
-                // A new Report replaces the old data when OS, ENV or HARD is now checked and the
-                // dialog did not open with everything checked.
-                if (((GetOSCheck.IsChecked == true) || (GetENVCheck.IsChecked == true) || (GetHARDCheck.IsChecked == true)) && prevGetAll == false)
+                // A new Report replaces the old data when OS, ENV or HARD is now checked and was
+                // not checked when the dialog opened.
+                if (((GetOSCheck.IsChecked == true) && prevGetOS != true) || ((GetENVCheck.IsChecked == true) && prevGetENV != true) || ((GetHARDCheck.IsChecked == true) && prevGetHARD != true))
                 {
                     ViewModel.Report = new Report();
                 }

@@ -92,6 +92,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         public void Clear(bool clearSearchText = false)       
         {
             Result.Clear();
+            // The setter re-raises the column flags and headers that Clear has reset.
+            Result = result;
             // Detaches the grid from the old Data before the next search assigns new rows.
             searchResult.ItemsSource = null;            
 

@@ -46,7 +46,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
 
         private void ResizeOff(object sender, MouseEventArgs e)
         {
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
         }
 
         private void ResizeEnd(object sender, MouseButtonEventArgs e)
@@ -57,7 +57,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                 if (rectangle != null)
                 {
                     ResizeInProcess = false;
-                    Mouse.OverrideCursor = Cursors.Arrow;
+                    Mouse.OverrideCursor = null;
                     rectangle.ReleaseMouseCapture();
                 }
             }

@@ -76,7 +76,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Tabs
             try
             {
                 // While a search is active, any edit of the searched text resets the search; the
-                // reset unsubscribes again.
+                // handler is attached once, and the reset unsubscribes it again.
+                SearchBox.TextChanged -= SearchBoxTextChanged;
                 SearchBox.TextChanged += SearchBoxTextChanged;
                 string SearchPattern = this.SearchPattern.Text;
                 if (SearchBox.Text != "")
@@ -100,6 +101,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Tabs
         {
             if (SearchPattern.Text != "" && SearchBox.Text != "")
             {
+                SearchBox.TextChanged -= SearchBoxTextChanged;
                 SearchBox.TextChanged += SearchBoxTextChanged;
                 List<StringContainer> ShowInfoList = StringContainer.SearchResults(SearchBox, SearchPattern.Text);
                 ShowAllList.Visibility = Visibility.Visible;

@@ -106,7 +106,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             // The Tag holds the dictionary value that RegistryConverter put there. The visible
             // Content is the key.
             ProductFilter = (e.AddedItems[0] as ComboBoxItem).Tag.ToString();
-            MessageBox.Show("ProductFilter: " + ProductFilter);
+            ReportLogger.SendLogMessage($"{GetType().Name}: ProductFilter: {ProductFilter}", MessageTypes.Debug);
             // The null checks cover calls made while the XAML is still loading, before RegList or
             // RegistryShow exist.
             if ((RegList?.SelectedIndex != -1) && RegistryShow != null)

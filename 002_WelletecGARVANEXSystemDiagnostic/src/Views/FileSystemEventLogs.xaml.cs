@@ -48,7 +48,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             text = text.ToUpper();
             SearchResultContainer data = new SearchResultContainer();
             string selectedLog = EventLogList.SelectedValue as string;
-            foreach (EventInfo e in EventList.ItemsSource)
+            foreach (EventInfo e in EventList.ItemsSource ?? Enumerable.Empty<EventInfo>())
             {
                 // The row keeps the log name so Reflect can switch back to that log.
                 if (e.ProviderName.ToUpper().Contains(text)) data.Data.Add(new(e, selectedLog, e.ProviderName, e.Id, e.FormatDescription, "EventInfo", "Источник", e.ProviderName));

@@ -76,8 +76,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         {
             try
             {
-                // Editing the searched text resets the search state, and the handler unhooks
-                // itself there.
+                // Editing the searched text resets the search state, and the handler, attached
+                // once, unhooks itself there.
+                SearchBox.TextChanged -= SearchBoxTextChanged;
                 SearchBox.TextChanged += SearchBoxTextChanged;
                 string patternText = SearchPattern.Text;
                 if (SearchBox.Text != "")
@@ -102,6 +103,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         {
             if (SearchPattern.Text != "" && SearchBox.Text != "")
             {
+                SearchBox.TextChanged -= SearchBoxTextChanged;
                 SearchBox.TextChanged += SearchBoxTextChanged;
                 List<StringContainer> SearchresultsList = StringContainer.SearchResults(SearchBox, SearchPattern.Text);
                 ShowAllList.Visibility = Visibility.Visible;
