@@ -129,7 +129,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     if (wait)
                         Mouse.OverrideCursor = Cursors.Wait;
                     else
-                        Mouse.OverrideCursor = Cursors.Arrow;
+                        Mouse.OverrideCursor = null;
                 }
                 ));
         }
