@@ -107,10 +107,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                             result.Add(item.tvItem);
                         // Several items share the path, so the result is narrowed to the exact
                         // path plus header matches, when there are any.
-                        if (result.Count() > 1 && list.Any(c => (c.Path + c.Header).ToUpper() == (soughtPath + tSought.Header).ToUpper()))
+                        var exact = list.Where(c => (c.Path + c.Header).ToUpper() == (soughtPath + tSought.Header).ToUpper()).ToList();
+                        if (result.Count() > 1 && exact.Count > 0)
                         {
                             result.Clear();
-                            foreach (var item in list.Where(c => (c.Path + c.Header).ToUpper() == (soughtPath + tSought.Header).ToUpper()).ToList())
+                            foreach (var item in exact)
                                 result.Add(item.tvItem);
 
                         }

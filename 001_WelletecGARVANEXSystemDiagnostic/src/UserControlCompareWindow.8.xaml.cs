@@ -96,11 +96,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                         catch (Exception e)
                         {
                             ReportLogger.SendLogMessage(GetType().Name + ": OnItemSelected.await(" + sectionName + ", step " + step + ") error: " + e.Message, MessageTypes.Error);
-                            StatusReportText("Ошибка при загрузке секции: " + e.Message, -1);
 
-                            // The cursor is reset here as well as in the outer catch, which the
-                            // rethrown error reaches; the code after the await does not run.
-                            WaitCursor(false);
+                            // The outer catch, which the rethrown error reaches, shows the error
+                            // and resets the cursor; the code after the await does not run.
                             throw;
                         }
                     });

@@ -91,12 +91,13 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
                         i.Tint = compareResult.noEqv;
                     }
 
+                    // Only the rows of one label of the same adapter are compared.
+                    if (item.Header != i.Header) continue;
                     foreach (var j in item.Items)
                     {
                         foreach (var k in i.Items)
                         {
-                            // Only the rows of one label of the same adapter are compared.
-                            if (item.Header != i.Header || j.Header != k.Header) continue;
+                            if (j.Header != k.Header) continue;
                             // Each property row is expected to hold its value as the first child
                             // item; the value's ToString() text is what gets compared.
                             TreeViewModel v1 = (TreeViewModel)j.Items[0];
