@@ -224,11 +224,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                                         {
                                             // Prefix length is 5 at most and shrinks with shorter
                                             // headers: "DEVELOPER" (9) keeps 5, "ABC" (3) gives 2,
-                                            // and a header of 2 characters or fewer gives 1.
+                                            // and a header of 1 or 2 characters gives 1. An empty
+                                            // header has no prefix, so nothing matches here.
                                             var minLength = 5;
                                             while (minLength > tSought.Header.Length - 1 && minLength > 1 )
                                                 minLength--;
-                                            foreach (var sought1 in property.Items.Where(i => i.Header.Length >= minLength && i.Header.Substring(0, minLength) == tSought.Header.Substring(0, minLength)))
+                                            foreach (var sought1 in property.Items.Where(i => i.Header.Length >= minLength && tSought.Header.Length >= minLength && i.Header.Substring(0, minLength) == tSought.Header.Substring(0, minLength)))
                                             {
                                                 result.Add(sought1);
                                             }                                            
