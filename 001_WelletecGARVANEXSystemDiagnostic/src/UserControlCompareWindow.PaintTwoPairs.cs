@@ -18,18 +18,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         /// Colours the tree entry for sectionName. The first pair of values comes from one report
         /// and the second pair from the other.
         /// </summary>
-        private void PaintTreeViewItem(dynamic o1first,
-                                       dynamic o2first,
-                                       dynamic o1second,
-                                       dynamic o2second,
+        private void PaintTreeViewItem(dynamic o11,
+                                       dynamic o12,
+                                       dynamic o21,
+                                       dynamic o22,
                                        string sectionName)
         {
-            dynamic o11 = o1first;
-            dynamic o12 = o2first;
-
-            dynamic o21 = o1second;
-            dynamic o22 = o2second;
-
             // With no tree entry for the section, nothing is painted.
             var item = GetSelectionTreeViewItem(null, sectionName);
 

@@ -2,7 +2,7 @@ using System.Linq;
 
 namespace Welletec.GARVANEX.SystemDiagnosticComparer
 {
-    public partial class UserControlCompareWindow : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector
+    public partial class UserControlCompareWindow : System.Windows.Controls.UserControl
     {
         /// <summary>
         /// Runs only when the second report is switched on. It needs a selected section in

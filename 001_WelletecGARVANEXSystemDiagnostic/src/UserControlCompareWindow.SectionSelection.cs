@@ -38,13 +38,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 WaitCursor(true);
                 step = "1";
                 // Определяем секцию
-                TreeViewItem sec = treeViewItem;
                 step = "2";
 
                 // currentSection is dereferenced on the next line, so a null result throws here
                 // and lands in the outer catch; the null check further down does not guard this
                 // line.
-                IndexSection currentSection = GetSection1(sec.Header.ToString()) ?? GetSection2(sec.Header.ToString());
+                IndexSection currentSection = GetSection1(treeViewItem.Header.ToString()) ?? GetSection2(treeViewItem.Header.ToString());
                 sectionName = currentSection.Name;
                 step = "3";
                 
