@@ -96,9 +96,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             var parentCont = s.Parent as ContextMenu;
             var parentCell = parentCont.PlacementTarget as DataGridCell;
 
-            var woodTextBlock1 = parentCell.Content as TextBlock;
+            var cellTextBlock = parentCell.Content as TextBlock;
             // Works only when the cell content is a TextBlock, as with text columns.
-            Clipboard.SetText(woodTextBlock1.Text.ToString());
+            Clipboard.SetText(cellTextBlock.Text.ToString());
         }
         #endregion HandleExecutedCopy
 
@@ -123,8 +123,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             MenuItem s = sender as MenuItem;
             var parentCont = s.Parent as ContextMenu;
             var parentCell = parentCont.PlacementTarget as DataGridCell;
-            var woodTextBlock1 = parentCell.Content as TextBlock;
-            Clipboard.SetText(woodTextBlock1.Text.ToString());
+            var cellTextBlock = parentCell.Content as TextBlock;
+            Clipboard.SetText(cellTextBlock.Text.ToString());
         }
 
         private void FolderClick(object sender, RoutedEventArgs e)

@@ -29,13 +29,13 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 loggerStep = "init";
                 // dynamic is used because MyTree and SectionTree are resolved at run time; if a
                 // member is missing, the binder throws, and that error is logged.
-                dynamic myDynamic = FirstReport.Content;
-                dynamic myDynamic1 = SecondReport.Content;
-                if (myDynamic != null && myDynamic1 != null)
+                dynamic firstPage = FirstReport.Content;
+                dynamic secondPage = SecondReport.Content;
+                if (firstPage != null && secondPage != null)
                 {
                     loggerStep = "treeSource";
-                    TreeView _TreeSource = (sourceTreeNum != 1) ? myDynamic1.MyTree : myDynamic.MyTree;
-                    TreeView _TreeViewIn = (sourceTreeNum != 1) ? myDynamic.MyTree : myDynamic1.MyTree;
+                    TreeView _TreeSource = (sourceTreeNum != 1) ? secondPage.MyTree : firstPage.MyTree;
+                    TreeView _TreeViewIn = (sourceTreeNum != 1) ? firstPage.MyTree : secondPage.MyTree;
 
                     loggerStep = "reset JoinSearchSuit";
                     // Clears the marks from every item in both lists, so only the current match
@@ -48,28 +48,28 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
                     loggerStep = "FindSame";
                     // The search runs in the SectionTree of the report opposite the source.
-                    List <TreeViewModel> _locr =
-                        SameSearch.FindSame(_tvItem, (sourceTreeNum != 1)?myDynamic.SectionTree:myDynamic1.SectionTree);
+                    List <TreeViewModel> _sameItems =
+                        SameSearch.FindSame(_tvItem, (sourceTreeNum != 1)?firstPage.SectionTree:secondPage.SectionTree);
 
-                    if (_locr.Count() > 0)
+                    if (_sameItems.Count() > 0)
                     {
                         loggerStep = "found result";
-                        TreeViewModel _SameItem = _locr.First();
+                        TreeViewModel _SameItem = _sameItems.First();
                         _tvItem.JoinSearchSuit = true;
-                        _locr.ForEach(c => c.JoinSearchSuit = true);
+                        _sameItems.ForEach(c => c.JoinSearchSuit = true);
                         // Parents are expanded so that the containers of matched items exist
                         // before the tree is scrolled and the item is looked up.
-                        _locr.ForEach(c => { if (c.Parent != null) c.ExpandParent(); });
+                        _sameItems.ForEach(c => { if (c.Parent != null) c.ExpandParent(); });
 
-                        ScrollViewer SCA = _TreeSource.Template.FindName("_tv_scrollviewer_", _TreeSource) as ScrollViewer;
-                        ScrollViewer SCB = _TreeViewIn.Template.FindName("_tv_scrollviewer_", _TreeViewIn) as ScrollViewer;
+                        ScrollViewer sourceScrollViewer = _TreeSource.Template.FindName("_tv_scrollviewer_", _TreeSource) as ScrollViewer;
+                        ScrollViewer targetScrollViewer = _TreeViewIn.Template.FindName("_tv_scrollviewer_", _TreeViewIn) as ScrollViewer;
 
                         loggerStep = "scrollViewer";
                         try
                         {
                             // Puts the target tree at the same scroll position as the source. A
                             // missing scroll viewer makes this throw, and the error is ignored.
-                            SCB.ScrollToVerticalOffset(SCA.VerticalOffset);
+                            targetScrollViewer.ScrollToVerticalOffset(sourceScrollViewer.VerticalOffset);
                         }
                         catch
                         { }

@@ -20,24 +20,24 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         /// </summary>
         public void LoadIndexList2(object o2, ref int idx, TreeViewItem treeSec, object o22 = null)
         {
-            var str = treeSec.Header.ToString();
-            var i = new IndexSection(str, treeSec);
+            var name = treeSec.Header.ToString();
+            var indexSection = new IndexSection(name, treeSec);
             if(o2 == null)
             {
-                i.SectionIndex = 0;
-                Sections2.Add(i);
+                indexSection.SectionIndex = 0;
+                Sections2.Add(indexSection);
             }
             else
             {
                 // idx is shared with BuildIndexList through ref, so the section takes the next
                 // number and its nodes continue the sequence after it.
                 idx++;
-                i.SectionIndex = idx;
-                Sections2.Add(i);
+                indexSection.SectionIndex = idx;
+                Sections2.Add(indexSection);
                 foreach(var o in ((dynamic)o2).SectionTree)
                 {
                     var tvm = (TreeViewModel)o;
-                    IndexList2.AddRange(BuildIndexList(tvm, str, ref idx, i.SectionIndex, null));
+                    IndexList2.AddRange(BuildIndexList(tvm, name, ref idx, indexSection.SectionIndex, null));
                 }
                 if(o22 != null)
                 {
@@ -46,7 +46,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     foreach(var o2r in ((dynamic)o22).SectionTree)
                     {
                         var tvm = (TreeViewModel)o2r;
-                        IndexList2.AddRange(BuildIndexList(tvm, str, ref idx, i.SectionIndex, null));
+                        IndexList2.AddRange(BuildIndexList(tvm, name, ref idx, indexSection.SectionIndex, null));
                     }
                 }
             }
