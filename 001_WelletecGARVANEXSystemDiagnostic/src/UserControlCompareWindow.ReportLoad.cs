@@ -11,11 +11,8 @@ using System.Windows.Input;
 using Id = Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Id;
 using Env = Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env;
 using OS = Welletec.GARVANEX.SystemDiagnosticComparer.Sections.OS;
-using Env_InstalledProducts = Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env_InstalledProducts_Section;
 using Hard = Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard;
 using User = Welletec.GARVANEX.SystemDiagnosticComparer.Sections.User;
-using EventLogSection1 = Welletec.GARVANEX.SystemDiagnosticComparer.Sections.EventLog_Section;
-using FileSystemSection1 = Welletec.GARVANEX.SystemDiagnosticComparer.Sections.FileSystem_Section;
 
 namespace Welletec.GARVANEX.SystemDiagnosticComparer
 {
@@ -44,7 +41,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             Comparer.Env_Var1 = new Env.Env_Variables_Section(comparer, comparer.Report1?.Environment?.Variables);
             Comparer.Env_Proc1 = new Env.Env_Processes_Section(comparer, comparer.Report1?.Environment?.Processes);
             Comparer.Env_Serv1 = new Env.Env_Services_Section(comparer, comparer.Report1?.Environment?.Services);
-            Comparer.Env_Prod1 = new Env_InstalledProducts(comparer, comparer.Report1?.Environment?.InstalledProducts);
+            Comparer.Env_Prod1 = new Env_InstalledProducts_Section(comparer, comparer.Report1?.Environment?.InstalledProducts);
             Comparer.Env_Net1  = new Env.Env_Networks_Section(comparer, comparer.Report1?.Environment?.Networks);
             Comparer.Env_K641 = new Env.Env_Registry_Section(comparer, comparer.Report1?.Environment?.KOMPAS3DX64);
             Comparer.Env_K861 = new Env.Env_Registry_Section(comparer, comparer.Report1?.Environment?.KOMPAS3DX86);
@@ -63,8 +60,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
             Comparer.User1 = new User.User_User_Section(comparer, comparer?.Report1?.User);
 
-            Comparer.File_File1 = new FileSystemSection1(comparer, comparer.Report1?.FileSystem);
-            Comparer.File_Sys1 = new EventLogSection1(comparer, comparer.Report1?.FileSystemSystemLogs);
+            Comparer.File_File1 = new FileSystem_Section(comparer, comparer.Report1?.FileSystem);
+            Comparer.File_Sys1 = new EventLog_Section(comparer, comparer.Report1?.FileSystemSystemLogs);
 
             // The report and group headers pass null. They go into Sections1 with index 0, use up
             // no idx values and add no index entries.
@@ -168,7 +165,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             Comparer.Env_Var2 = new Env.Env_Variables_Section(comparer, comparer.Report2?.Environment?.Variables);
             Comparer.Env_Proc2 = new Env.Env_Processes_Section(comparer, comparer.Report2?.Environment?.Processes);
             Comparer.Env_Serv2 = new Env.Env_Services_Section(comparer, comparer.Report2?.Environment?.Services);
-            Comparer.Env_Prod2 = new Env_InstalledProducts(comparer, comparer.Report2?.Environment?.InstalledProducts);
+            Comparer.Env_Prod2 = new Env_InstalledProducts_Section(comparer, comparer.Report2?.Environment?.InstalledProducts);
             Comparer.Env_Net2 = new Env.Env_Networks_Section(comparer, comparer.Report2?.Environment?.Networks);
             Comparer.Env_K642 = new Env.Env_Registry_Section(comparer, comparer.Report2?.Environment?.KOMPAS3DX64);
             Comparer.Env_K862 = new Env.Env_Registry_Section(comparer, comparer.Report2?.Environment?.KOMPAS3DX86);
@@ -187,8 +184,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
             
             Comparer.User2 = new User.User_User_Section(comparer, comparer?.Report2?.User);
 
-            Comparer.File_File2 = new FileSystemSection1(comparer, comparer.Report2?.FileSystem);
-            Comparer.File_Sys2 = new EventLogSection1(comparer, comparer.Report2?.FileSystemSystemLogs);
+            Comparer.File_File2 = new FileSystem_Section(comparer, comparer.Report2?.FileSystem);
+            Comparer.File_Sys2 = new EventLog_Section(comparer, comparer.Report2?.FileSystemSystemLogs);
 
             LoadIndexList2(null, ref idx, ReportItem);
             LoadIndexList2(null, ref idx, IDItem);
