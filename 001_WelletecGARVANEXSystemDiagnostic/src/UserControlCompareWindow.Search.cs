@@ -245,7 +245,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                         // First throws if no section in either report has the selected name.
                         // The catch below logs that error and reports it in the status line.
                         // The report in which the selected section has hits comes first.
-                        var curSec = Enumerable.First(Sections1.Concat(Sections2).Where(c => c.Name == sectionName).OrderBy(c => !c.SearchSuit));
+                        var curSec = Sections1.Concat(Sections2).Where(c => c.Name == sectionName).OrderBy(c => !c.SearchSuit).First();
                         // если в выбранной секции ничего не найдено будем выбирать первую попавшуюся секцию, в которой найдено
                         if (!curSec.SearchSuit)
                         {
@@ -254,9 +254,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                             // Selecting it raises the selection change instead of calling
                             // ShowSearchedItems directly.
                             if (Sections1.Any(c => c.SearchSuit && c.SectionIndex > 0))
-                                curSec = Enumerable.First(Sections1.Where(c => c.SearchSuit && c.SectionIndex > 0));
+                                curSec = Sections1.Where(c => c.SearchSuit && c.SectionIndex > 0).First();
                             else
-                                curSec = Enumerable.First(Sections2.Where(c => c.SearchSuit && c.SectionIndex > 0));
+                                curSec = Sections2.Where(c => c.SearchSuit && c.SectionIndex > 0).First();
                             // установить в первую найденную
                             curSec.tvItem.IsSelected = true;
                         }

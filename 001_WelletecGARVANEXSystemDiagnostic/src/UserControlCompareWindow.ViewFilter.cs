@@ -57,11 +57,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
         private void FirstReportContentRendered(object sender, EventArgs e)
         {
-            var p1 = FirstReport.Content;
             // While a search is active, rendering must not reapply the view filter, or it would
             // overwrite the visibility set by the search results.
             if (comparer.SearchIsActive) return;
-            if (p1 != null)
+            if (FirstReport.Content != null)
             {
                 if (UniqueMenu.IsChecked)
                 {
@@ -74,11 +73,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
         private void SecondReportContentRendered(object sender, EventArgs e)
         {
-            var p2 = SecondReport.Content;
             // While a search is active, rendering must not reapply the view filter, or it would
             // overwrite the visibility set by the search results.
             if (comparer.SearchIsActive) return;
-            if (p2 != null)
+            if (SecondReport.Content != null)
             {
                 if (UniqueMenu.IsChecked)
                 {
