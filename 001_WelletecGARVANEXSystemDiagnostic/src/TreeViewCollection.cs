@@ -35,15 +35,15 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
         public List<SearchRef> BuildSimpleSearchRefTree(SearchRef parent, int idx)
         {
             var search = new List<SearchRef>();
-            foreach (TreeViewModel item1 in this)
+            foreach (TreeViewModel item in this)
             {
-                SearchRef treeItem = new SearchRef(item1, item1.GetPath(), item1.Header);
+                SearchRef searchRef = new SearchRef(item, item.GetPath(), item.Header);
                 // idx is passed by value, so numbers restart per level and can repeat across
                 // branches.
                 idx++;
-                treeItem.Index = idx;
-                search.Add(treeItem);
-                search.AddRange(item1.Items.BuildSimpleSearchRefTree(treeItem, idx));
+                searchRef.Index = idx;
+                search.Add(searchRef);
+                search.AddRange(item.Items.BuildSimpleSearchRefTree(searchRef, idx));
 
             }
             return search;
@@ -63,20 +63,20 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                 foreach (TreeViewModel item in this)
                 {
                     idx++;
-                    SearchRef item1 = new SearchRef(item, idx)
+                    SearchRef searchRef = new SearchRef(item, idx)
                     {
                         Parent = parent,
                         Element = element
                     };
-                    item1.TotalHash = item1.Hash;
-                    totalHash += item1.Hash;
+                    searchRef.TotalHash = searchRef.Hash;
+                    totalHash += searchRef.Hash;
                     if (item.Fundamental)
                     {
-                        item1.FundamentalHash = item1.Hash;
-                        fundamentalHash += item1.Hash;
+                        searchRef.FundamentalHash = searchRef.Hash;
+                        fundamentalHash += searchRef.Hash;
                     }
-                    item1.Found = false;
-                    item1.Tint = compareResult.noCompared;
+                    searchRef.Found = false;
+                    searchRef.Tint = compareResult.noCompared;
                     int hash = 0;
                     int fHash = 0;
                     if (item.HasItems)
@@ -84,17 +84,17 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                         // An element becomes the Element of its descendants; other nodes pass on
                         // the element above them.
                         if (item.Destination == itemDestination.element)
-                            search.AddRange(item.Items.BuildSearchRefTree(item1, item1, ref idx, out hash, out fHash));  //передаем родителя и предка
+                            search.AddRange(item.Items.BuildSearchRefTree(searchRef, searchRef, ref idx, out hash, out fHash));  //передаем родителя и предка
                         else
-                            search.AddRange(item.Items.BuildSearchRefTree(item1, element, ref idx, out hash, out fHash));  //передаем родителя и предка
+                            search.AddRange(item.Items.BuildSearchRefTree(searchRef, element, ref idx, out hash, out fHash));  //передаем родителя и предка
 
-                        item1.TotalHash += hash;
+                        searchRef.TotalHash += hash;
                         totalHash += hash;
-                        item1.FundamentalHash += fHash;
+                        searchRef.FundamentalHash += fHash;
                         fundamentalHash += fHash;
 
                     }
-                    search.Add(item1);
+                    search.Add(searchRef);
                 }
             }
             // Only the top-level call fills PathHash, once, after the whole tree is flattened.
