@@ -179,8 +179,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
 
         private void FileDataGridCellPreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            DataGridCell dgr = sender as DataGridCell;
-            FileItemInfo file = dgr.DataContext as FileItemInfo;
+            DataGridCell cell = sender as DataGridCell;
+            FileItemInfo file = cell.DataContext as FileItemInfo;
             // Content is opened through a temp file; otherwise the file's folder is opened if the
             // file is present on disk.
             if (file.HasContent)

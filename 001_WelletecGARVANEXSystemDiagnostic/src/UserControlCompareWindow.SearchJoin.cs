@@ -83,10 +83,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                         _SameItem.IsSelected = true;
 
                         loggerStep = "found.find really item";
-                        TreeViewItem tvRootItem = _SameItem.GetTreeViewItem(_TreeViewIn);
-                        if (tvRootItem != null)
+                        TreeViewItem tvSameItem = _SameItem.GetTreeViewItem(_TreeViewIn);
+                        if (tvSameItem != null)
                         {
-                            tvRootItem.BringIntoView();
+                            tvSameItem.BringIntoView();
                         }
                         else
                             MessageBox.Show("Не найден элемент TreeViewItem");

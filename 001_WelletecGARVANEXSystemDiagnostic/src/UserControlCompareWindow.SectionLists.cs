@@ -79,8 +79,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer
                     {
                         foreach (var o in ((dynamic)o11).SectionTree)
                         {
-                            var t2vm = (TreeViewModel)o;
-                            TreeList1.AddRange(BuildTreeList(t2vm, sectionName, ref idx));
+                            var tvm = (TreeViewModel)o;
+                            TreeList1.AddRange(BuildTreeList(tvm, sectionName, ref idx));
                         }
                     }
 
