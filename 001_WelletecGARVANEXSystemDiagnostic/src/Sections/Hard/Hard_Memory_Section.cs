@@ -5,7 +5,7 @@ using Welletec.GARVANEX.SystemDiagnostic;
 namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
 {
     /// <summary>
-    /// Логика взаимодействия для Hard_Mahcine_Section.xaml
+    /// Логика взаимодействия для Hard_Memory_Section.xaml
     /// </summary>
     public partial class Hard_Memory_Section : SectionTemplate, IPaintTree
     {
