@@ -100,8 +100,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
                             if (j.Header != k.Header) continue;
                             // Each property row is expected to hold its value as the first child
                             // item; the value's ToString() text is what gets compared.
-                            TreeViewModel v1 = (TreeViewModel)j.Items[0];
-                            TreeViewModel v2 = (TreeViewModel)k.Items[0];
+                            TreeViewModel v1 = j.Items[0];
+                            TreeViewModel v2 = k.Items[0];
 
                             if (v1.DataContext.ToString() == v2.DataContext.ToString())
                             {

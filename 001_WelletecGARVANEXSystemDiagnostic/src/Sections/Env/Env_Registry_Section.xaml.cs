@@ -64,7 +64,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
                 // An empty section list leaves only the root node.
                 if (Reg.WelletecAppRegistrySections.Count > 0)
                 {
-                    foreach (WelletecAppRegistry regtype in (this.DataContext as RegistryInfo).WelletecAppRegistrySections)
+                    foreach (WelletecAppRegistry regtype in Reg.WelletecAppRegistrySections)
                     {
                         // Each registry section becomes an intermediate node, and its keys are
                         // built underneath it.
@@ -217,7 +217,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
                     }
                 }
                 // После обработки итераций смотрим, все ли элементы t1.Items светятся зеленым
-                if (t1.Items.Cast<TreeViewModel>().Any(c => c.Tint == compareResult.noEqv))
+                if (t1.Items.Any(c => c.Tint == compareResult.noEqv))
                 {
                     t1.Tint = compareResult.noEqv;
                 }
@@ -225,7 +225,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
                     t1.Tint = compareResult.eqv;
                 }
                 // После обработки итераций смотрим, все ли элементы t2.Items светятся зеленым
-                if (t2.Items.Cast<TreeViewModel>().Any(c => c.Tint == compareResult.noEqv))
+                if (t2.Items.Any(c => c.Tint == compareResult.noEqv))
                 {
                     t2.Tint = compareResult.noEqv;
                 }

@@ -90,7 +90,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
                 if(Parent.Tint!=compareResult.noEqv) {
                     // A parent is marked different when any direct child is different. Otherwise
                     // it is marked equal.
-                    if(Parent.Items.Cast<TreeViewModel>().Any(c => c.Tint==compareResult.noEqv))
+                    if(Parent.Items.Any(c => c.Tint==compareResult.noEqv))
                     {
                         Parent.Tint = compareResult.noEqv;
                     }

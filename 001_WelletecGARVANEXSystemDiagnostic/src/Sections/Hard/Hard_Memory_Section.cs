@@ -53,8 +53,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
                     //если есть данная секция в другой секции
                     if (leftModelData.Header.ToString() == rightModelData.Header.ToString())
                     {
-                        TreeViewModel leftModelLeftData = leftModelData.Items[0] as TreeViewModel;
-                        TreeViewModel rightModelLeftData = rightModelData.Items[0] as TreeViewModel;
+                        TreeViewModel leftModelLeftData = leftModelData.Items[0];
+                        TreeViewModel rightModelLeftData = rightModelData.Items[0];
 
                         //если есть эквивалентные данные в данной секции (сравнивается первый фильтр)
                         if (leftModelLeftData.DataContext.ToString() == rightModelLeftData.DataContext.ToString())

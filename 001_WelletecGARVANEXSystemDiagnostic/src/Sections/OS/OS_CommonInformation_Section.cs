@@ -76,8 +76,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.OS
                     {
                         // The value sits in the first child of each property row, and only that
                         // child is compared.
-                        TreeViewModel leftModelLeftData = leftModelData.Items[0] as TreeViewModel;
-                        TreeViewModel rightModelLeftData = rightModelData.Items[0] as TreeViewModel;
+                        TreeViewModel leftModelLeftData = leftModelData.Items[0];
+                        TreeViewModel rightModelLeftData = rightModelData.Items[0];
 
                         //если есть эквивалентные данные в данной секции (сравнивается первый фильтр)
                         if (leftModelLeftData.DataContext.ToString() == rightModelLeftData.DataContext.ToString())

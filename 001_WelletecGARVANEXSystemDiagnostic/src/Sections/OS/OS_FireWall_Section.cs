@@ -87,8 +87,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.OS
                             // Only the first child of each item is compared; an item without children
                             // (no applications) holds nothing to compare.
                             if (!leftProfileApp.HasItems || !rightProfileApp.HasItems) continue;
-                            TreeViewModel leftProfileLeftApp = leftProfileApp.Items[0] as TreeViewModel;
-                            TreeViewModel rightProfileLeftApp = rightProfileApp.Items[0] as TreeViewModel;
+                            TreeViewModel leftProfileLeftApp = leftProfileApp.Items[0];
+                            TreeViewModel rightProfileLeftApp = rightProfileApp.Items[0];
                             //если есть эквивалентные профили; у узлов приложений нет DataContext - сравниваются их заголовки
                             if ((leftProfileLeftApp.DataContext ?? leftProfileLeftApp.Header).ToString() == (rightProfileLeftApp.DataContext ?? rightProfileLeftApp.Header).ToString())
                             {

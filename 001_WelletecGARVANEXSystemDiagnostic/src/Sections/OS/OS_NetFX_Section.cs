@@ -74,8 +74,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.OS
                         {
                             // Only the first child of each property node is compared, so every
                             // property node must have at least one child.
-                            TreeViewModel leftPackageLeftApp = leftPackageApp.Items[0] as TreeViewModel;
-                            TreeViewModel rightPackageLeftApp = rightPackageApp.Items[0] as TreeViewModel;
+                            TreeViewModel leftPackageLeftApp = leftPackageApp.Items[0];
+                            TreeViewModel rightPackageLeftApp = rightPackageApp.Items[0];
                             //если есть эквивалентные параметры
                             if (leftPackageLeftApp.DataContext.ToString() == rightPackageLeftApp.DataContext.ToString())
                             {
