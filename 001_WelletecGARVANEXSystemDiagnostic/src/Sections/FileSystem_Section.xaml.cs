@@ -50,7 +50,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                 // Folders are sorted by name and files by path, so both reports build children in
                 // the same order whatever order they were recorded in.
                 foreach (FolderInfo folderInfo in dataContext.Folders.OrderBy(c => c.Name))
-                    BuildFolders(_header, (object)folderInfo);
+                    BuildFolders(_header, folderInfo);
             }
             catch (Exception ex)
             {
@@ -63,17 +63,17 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
             try
             {
                 FolderInfo folderInfo = Context as FolderInfo;
-                TreeViewModel parentNode = new TreeViewModel(folderInfo.Name, itemDestination.Value)
+                TreeViewModel folderNode = new TreeViewModel(folderInfo.Name, itemDestination.Value)
                 {
                     Fundamental = true,
-                    DataContext = (object)folderInfo,
+                    DataContext = folderInfo,
                     IsExpanded = false
                 };
-                ParentNode.Add(parentNode);
+                ParentNode.Add(folderNode);
                 if (folderInfo.Files.Count <= 0)
                     return;
                 foreach (FileItemInfo file in folderInfo.Files.OrderBy(c => c.Path))
-                    BuildFiles(parentNode, (object)file);
+                    BuildFiles(folderNode, file);
             }
             catch (Exception ex)
             {
@@ -83,23 +83,23 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
 
         private void BuildFiles(TreeViewModel ParentNode, object Context)
         {
-            // str holds the step being run so the log shows where it failed: the file name while
+            // step holds the step being run so the log shows where it failed: the file name while
             // the node is built, then the step name.
-            string str = "";
+            string step = "";
             try
             {
                 FileItemInfo file = Context as FileItemInfo;
-                str = file.Name;
+                step = file.Name;
                 TreeViewModel node = new TreeViewModel(file.Name, itemDestination.Value)
                 {
                     Fundamental = true,
-                    DataContext = (object)file,
+                    DataContext = file,
                     IsExpanded = false
                 };
                 // The node is added before its properties, so if a property fails, the node stays
                 // in the tree with only the properties added before the failure.
                 ParentNode.Add(node);
-                str = "Add properties";
+                step = "Add properties";
                 BuildTreeView.BuildPropertyItem(node, "Версия", file.Version, true, true);
                 BuildTreeView.BuildPropertyItem(node, "Расширение", file.Extension, true);
                 BuildTreeView.BuildPropertyItem(node, "Путь", file.Path, true);
@@ -110,132 +110,119 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                     BuildTreeView.BuildPropertyItem(node, "MD5", file.MD5, true);
                 if (file.Content == null)
                     return;
-                str = "Add Содержимое";
+                step = "Add Содержимое";
                 BuildTreeView.BuildPropertyItem(node, "Содержимое", file.Content);
             }
             catch (Exception ex)
             {
-                ReportLogger.SendLogMessage(GetType().Name + ": BuildFiles error (step " + str + "): " + ex.Message + "\r\n" + ex.StackTrace + "\r\n");
+                ReportLogger.SendLogMessage(GetType().Name + ": BuildFiles error (step " + step + "): " + ex.Message + "\r\n" + ex.StackTrace + "\r\n");
             }
         }
 
         private void CompareSearchRefTables(TreeViewCollection o1, TreeViewCollection o2)
         {
-            int refMax1Path;
-            int refMax1Total;
-            int level = 0;
-            // Each table is built from level 0. The out maxima are written into the same variables
+            int totalHash;
+            int fundamentalHash;
+            int index = 0;
+            // Each table is numbered from 0. The out hash sums are written into the same variables
             // for both tables and are not read afterwards.
-            List<SearchRef> refSearchRefsTable1 = o1.BuildSearchRefTree(null, null, ref level, out refMax1Path, out refMax1Total);
-            level = 0;
-            List<SearchRef> refSearchRefsTable2 = o2.BuildSearchRefTree(null, null, ref level, out refMax1Path, out refMax1Total);
+            List<SearchRef> refSearchRefsTable1 = o1.BuildSearchRefTree(null, null, ref index, out totalHash, out fundamentalHash);
+            index = 0;
+            List<SearchRef> refSearchRefsTable2 = o2.BuildSearchRefTree(null, null, ref index, out totalHash, out fundamentalHash);
             // Pass 1: each left row claims the first unclaimed right row with the same TotalHash,
             // so duplicate hashes pair one to one in table order instead of all matching the same
             // row.
-            foreach (SearchRef searchRef1 in refSearchRefsTable1)
+            foreach (SearchRef leftRef in refSearchRefsTable1)
             {
-                SearchRef searchRef2 = refSearchRefsTable2.Where<SearchRef>(
-                    (Func<SearchRef, bool>)(t => t.TotalHash == searchRef1.TotalHash && !t.Found)).DefaultIfEmpty<SearchRef>(
-                    (SearchRef)null).First<SearchRef>();
-                if (searchRef2 != null)
+                SearchRef rightByHash = refSearchRefsTable2.Where(t => t.TotalHash == leftRef.TotalHash && !t.Found).DefaultIfEmpty(null).First();
+                if (rightByHash != null)
                 {
-                    searchRef1.Found = true;
-                    searchRef2.Found = true;
-                    searchRef1.Tint = compareResult.eqv;
-                    searchRef2.Tint = compareResult.eqv;
+                    leftRef.Found = true;
+                    rightByHash.Found = true;
+                    leftRef.Tint = compareResult.eqv;
+                    rightByHash.Tint = compareResult.eqv;
                 }
                 else
                 {
-                    searchRef1.Tint = compareResult.noFound;
-                    if (!searchRef1.tvItem.HasItems)
+                    leftRef.Tint = compareResult.noFound;
+                    if (!leftRef.tvItem.HasItems)
                     {
                         // A leaf with no hash match but the same Path on the right counts as
                         // present with a different value, so it is tinted noEqv rather than
                         // noFound.
-                        SearchRef searchRef3 = refSearchRefsTable2.Where<SearchRef>((
-                            Func<SearchRef, bool>)(t => t.Path == searchRef1.Path)).DefaultIfEmpty<SearchRef>(( SearchRef)null).First<SearchRef>();
-                        if (searchRef3 != null)
+                        SearchRef rightByPath = refSearchRefsTable2.Where(t => t.Path == leftRef.Path).DefaultIfEmpty(null).First();
+                        if (rightByPath != null)
                         {
-                            searchRef1.Found = true;
-                            searchRef1.Tint = compareResult.noEqv;
+                            leftRef.Found = true;
+                            leftRef.Tint = compareResult.noEqv;
                         }
                     }
                     // This runs for leaves and branches alike, and since it can only set noEqv it
                     // never undoes a noEqv already given by the path-only lookup.
-                    SearchRef searchRef4 = refSearchRefsTable2.Where<SearchRef>(
-                        (Func<SearchRef, bool>)(t => t.Path == searchRef1.Path && t.Header == searchRef1.Header)).DefaultIfEmpty<SearchRef>(
-                        (SearchRef)null).First<SearchRef>();
-                    if (searchRef4 != null)
+                    SearchRef rightByPathAndHeader = refSearchRefsTable2.Where(t => t.Path == leftRef.Path && t.Header == leftRef.Header).DefaultIfEmpty(null).First();
+                    if (rightByPathAndHeader != null)
                     {
-                        searchRef1.Found = true;
-                        searchRef1.Tint = compareResult.noEqv;
+                        leftRef.Found = true;
+                        leftRef.Tint = compareResult.noEqv;
                     }
                 }
             }
             // Pass 2 covers right rows that pass 1 did not claim. The list is copied with ToList
             // first because Found is set on rows of this same table inside the loop.
-            foreach (SearchRef searchRef5 in refSearchRefsTable2.Where<SearchRef>(( Func<SearchRef, bool>)(t => t.Found == false)).ToList<SearchRef>())
+            foreach (SearchRef rightRef in refSearchRefsTable2.Where(t => t.Found == false).ToList())
             {
                 // Here a left row that is already Found is skipped, so a hash that pass 1 spent on
                 // another right row does not count as equal twice.
-                SearchRef searchRef6 = refSearchRefsTable1.Where<SearchRef>((
-                    Func<SearchRef, bool>)(t => t.TotalHash == searchRef5.TotalHash && !t.Found)).DefaultIfEmpty<SearchRef>(
-                    (SearchRef)null).First<SearchRef>();
-                if (searchRef6 != null)
+                SearchRef leftByHash = refSearchRefsTable1.Where(t => t.TotalHash == rightRef.TotalHash && !t.Found).DefaultIfEmpty(null).First();
+                if (leftByHash != null)
                 {
-                    searchRef5.Found = true;
-                    searchRef5.Tint = compareResult.eqv;
+                    rightRef.Found = true;
+                    rightRef.Tint = compareResult.eqv;
                 }
                 else
                 {
-                    searchRef5.Tint = compareResult.noFound;
+                    rightRef.Tint = compareResult.noFound;
                     // Unlike pass 1, leaves are matched on Path alone and branches on Path and
                     // Header together, never both.
-                    if (!searchRef5.tvItem.HasItems)
+                    if (!rightRef.tvItem.HasItems)
                     {
-                        SearchRef searchRef7 = refSearchRefsTable1.Where<SearchRef>(
-                            (Func<SearchRef, bool>)(t => t.Path == searchRef5.Path)).DefaultIfEmpty<SearchRef>(
-                            (SearchRef)null).First<SearchRef>();
-                        if (searchRef7 != null)
+                        SearchRef leftByPath = refSearchRefsTable1.Where(t => t.Path == rightRef.Path).DefaultIfEmpty(null).First();
+                        if (leftByPath != null)
                         {
-                            searchRef5.Found = true;
-                            searchRef5.Tint = compareResult.noEqv;
+                            rightRef.Found = true;
+                            rightRef.Tint = compareResult.noEqv;
                         }
                     }
                     else
                     {
-                        SearchRef searchRef8 = refSearchRefsTable1.Where<SearchRef>(
-                            (Func<SearchRef, bool>)(t => t.Path == searchRef5.Path && t.Header == searchRef5.Header)).DefaultIfEmpty<SearchRef>(
-                            (SearchRef)null).First<SearchRef>();
-                        if (searchRef8 != null)
+                        SearchRef leftByPathAndHeader = refSearchRefsTable1.Where(t => t.Path == rightRef.Path && t.Header == rightRef.Header).DefaultIfEmpty(null).First();
+                        if (leftByPathAndHeader != null)
                         {
-                            searchRef5.Found = true;
-                            searchRef5.Tint = compareResult.noEqv;
+                            rightRef.Found = true;
+                            rightRef.Tint = compareResult.noEqv;
                         }
                     }
                 }
             }
             // Tints are kept on the SearchRef rows during both passes and copied to the tree items
             // only here, after every row has its final tint.
-            refSearchRefsTable1.ForEach((Action<SearchRef>)(t => t.tvItem.Tint = t.Tint));
-            refSearchRefsTable2.ForEach((Action<SearchRef>)(t => t.tvItem.Tint = t.Tint));
+            refSearchRefsTable1.ForEach(t => t.tvItem.Tint = t.Tint);
+            refSearchRefsTable2.ForEach(t => t.tvItem.Tint = t.Tint);
         }
 
         private void CompareSearchRefTables2(TreeViewCollection o1, TreeViewCollection o2)
         {
-            CompareAndPaintByDestination(o1, (object)o2, true);
+            CompareAndPaintByDestination(o1, o2, true);
         }
 
         private void PaintCycle(dynamic o1, dynamic o2)
         {
-            dynamic o1_1 = (object)o1;
-            dynamic o2_1 = (object)o2;
-            if (o1_1.HasItems && o2_1.HasItems)
+            if (o1.HasItems && o2.HasItems)
             {
-                foreach (TreeViewModel item1 in o1_1.Items)
+                foreach (TreeViewModel item1 in o1.Items)
                 {
                     dynamic dataContext1 = item1.DataContext;
-                    foreach (TreeViewModel item2 in o2_1.Items)
+                    foreach (TreeViewModel item2 in o2.Items)
                     {
                         dynamic dataContext2 = item2.DataContext;
                         // With dynamic operands this is an operator == resolved at run time; for
@@ -264,20 +251,20 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
                 // When only one side has children, they are all marked noEqv. A TreeViewCollection
                 // on the other side halts this, so a root with no children is not matched against
                 // a whole subtree.
-                if (o1_1.HasItems && !(o2_1 is TreeViewCollection))
+                if (o1.HasItems && !(o2 is TreeViewCollection))
                 {
-                    foreach (TreeViewModel obj1 in o1_1.Items)
+                    foreach (TreeViewModel obj1 in o1.Items)
                     {
                         obj1.Tint = compareResult.noEqv;
-                        PaintCycle(obj1, o2_1);
+                        PaintCycle(obj1, o2);
                     }
                 }
-                if (o2_1.HasItems && !(o1_1 is TreeViewCollection))
+                if (o2.HasItems && !(o1 is TreeViewCollection))
                 {
-                    foreach (TreeViewModel obj2 in o2_1.Items)
+                    foreach (TreeViewModel obj2 in o2.Items)
                     {
                         obj2.Tint = compareResult.noEqv;
-                        PaintCycle(o1_1, obj2);
+                        PaintCycle(o1, obj2);
                     }
                 }
             }
