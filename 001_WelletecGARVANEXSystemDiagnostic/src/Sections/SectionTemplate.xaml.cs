@@ -82,15 +82,15 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
         /// </summary>
         public void CompareAndPaintByDestinationDebug(object o1, object o2, bool fundamentalOnly = false)
         {
-            int totItems, totProps, DesOItems, DesOProps;
+            int totalHash1, fundamentalHash1, totalHash2, fundamentalHash2;
             int index = 0;
 
             // Both sections must be SectionTemplate instances, or the as-cast yields null and this
             // call throws. The index is reset before each build so both trees are numbered from
             // zero.
-            List<SearchRef> srefTree1 = (o1 as SectionTemplate).SectionTree.BuildSearchRefTree(null, null, ref index, out totItems, out totProps);
+            List<SearchRef> srefTree1 = (o1 as SectionTemplate).SectionTree.BuildSearchRefTree(null, null, ref index, out totalHash1, out fundamentalHash1);
             index = 0;
-            List<SearchRef> srefTree2 = (o2 as SectionTemplate).SectionTree.BuildSearchRefTree(null, null, ref index, out DesOItems, out DesOProps);
+            List<SearchRef> srefTree2 = (o2 as SectionTemplate).SectionTree.BuildSearchRefTree(null, null, ref index, out totalHash2, out fundamentalHash2);
             index = 0;
             // The first pass walks the whole first tree. The second pass then handles only the
             // second-tree items that no first-tree item claimed through Found.
@@ -311,12 +311,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
         /// </summary>
         public void CompareAndPaintByDestination(object o1, object o2, bool fundamentalOnly = false)
         {
-            int totItems, totProps, DesOItems, DesOProps;
+            int totalHash1, fundamentalHash1, totalHash2, fundamentalHash2;
             int index = 0;
 
-            List<SearchRef> srefTree1 = (o1 as SectionTemplate).SectionTree.BuildSearchRefTree(null, null, ref index, out totItems, out totProps);
+            List<SearchRef> srefTree1 = (o1 as SectionTemplate).SectionTree.BuildSearchRefTree(null, null, ref index, out totalHash1, out fundamentalHash1);
             index = 0;
-            List<SearchRef> srefTree2 = (o2 as SectionTemplate).SectionTree.BuildSearchRefTree(null, null, ref index, out DesOItems, out DesOProps);
+            List<SearchRef> srefTree2 = (o2 as SectionTemplate).SectionTree.BuildSearchRefTree(null, null, ref index, out totalHash2, out fundamentalHash2);
             index = 0;
             // A match here sets Found on the item, its parent entry and the counterpart. The
             // second pass relies on that flag to skip second-tree items already handled.
