@@ -38,17 +38,17 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.NewTree.NewTreeModel
         {
             // The session node is named by user name, so two sessions of one user share a name and
             // are each compared against both.
-            NewTreeModelBase tempNtmb = new NewTreeModelBase(userInfo.UserName, "", "Пользовательские сеансы", true);
-            tempNtmb.SetCapacityChild(6);
-            tempNtmb.AddChild(new NewTreeModelBase("ПОЛЬЗОВАТЕЛЬ", userInfo.UserName, "Пользовательские сеансы", true));
-            tempNtmb.AddChild(new NewTreeModelBase("СЕАНС", userInfo.Session, "Пользовательские сеансы", true));
-            tempNtmb.AddChild(new NewTreeModelBase("ID", userInfo.ID, "Пользовательские сеансы", true));
-            tempNtmb.AddChild(new NewTreeModelBase("СТАТУС", userInfo.Status, "Пользовательские сеансы", true));
-            tempNtmb.AddChild(new NewTreeModelBase("БЕЗДЕЙСТВ", userInfo.Idle, "Пользовательские сеансы", true));
+            NewTreeModelBase sessionModel = new NewTreeModelBase(userInfo.UserName, "", "Пользовательские сеансы", true);
+            sessionModel.SetCapacityChild(6);
+            sessionModel.AddChild(new NewTreeModelBase("ПОЛЬЗОВАТЕЛЬ", userInfo.UserName, "Пользовательские сеансы", true));
+            sessionModel.AddChild(new NewTreeModelBase("СЕАНС", userInfo.Session, "Пользовательские сеансы", true));
+            sessionModel.AddChild(new NewTreeModelBase("ID", userInfo.ID, "Пользовательские сеансы", true));
+            sessionModel.AddChild(new NewTreeModelBase("СТАТУС", userInfo.Status, "Пользовательские сеансы", true));
+            sessionModel.AddChild(new NewTreeModelBase("БЕЗДЕЙСТВ", userInfo.Idle, "Пользовательские сеансы", true));
             // LoginTime is turned into text with ToString(), so the shown format follows the
             // current culture.
-            tempNtmb.AddChild(new NewTreeModelBase("ВРЕМЯ ВХОДА", userInfo.LoginTime.ToString(), "Пользовательские сеансы", true));
-            return tempNtmb;
+            sessionModel.AddChild(new NewTreeModelBase("ВРЕМЯ ВХОДА", userInfo.LoginTime.ToString(), "Пользовательские сеансы", true));
+            return sessionModel;
         }
     }
 

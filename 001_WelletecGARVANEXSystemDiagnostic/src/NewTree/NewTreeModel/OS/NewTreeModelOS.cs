@@ -73,11 +73,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.NewTree.NewTreeModel.OS
         {
             // Packages are keyed by name in the comparer, so two entries with the same name are
             // compared with each other.
-            NewTreeModelBase tempNtmb = new NewTreeModelBase(info.Name, "", "Microsoft.NET", true);
+            NewTreeModelBase packageModel = new NewTreeModelBase(info.Name, "", "Microsoft.NET", true);
 
-            tempNtmb.AddChild(new NewTreeModelBase("Название пакета", info.Name, "Microsoft.NET"));
-            tempNtmb.AddChild(new NewTreeModelBase("Версия пакета", info.Version, "Microsoft.NET"));
-            return tempNtmb;
+            packageModel.AddChild(new NewTreeModelBase("Название пакета", info.Name, "Microsoft.NET"));
+            packageModel.AddChild(new NewTreeModelBase("Версия пакета", info.Version, "Microsoft.NET"));
+            return packageModel;
         }
     }
 
@@ -98,11 +98,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.NewTree.NewTreeModel.OS
 
         private NewTreeModelBase AddUpdate(WindowsUpdateInfo info)
         {
-            NewTreeModelBase tempNtmb = new NewTreeModelBase(info.Name, "", "Обновления Windows", true);
-            tempNtmb.AddChild(new NewTreeModelBase("Название обновления", info.Name, "Обновления Windows"));
+            NewTreeModelBase updateModel = new NewTreeModelBase(info.Name, "", "Обновления Windows", true);
+            updateModel.AddChild(new NewTreeModelBase("Название обновления", info.Name, "Обновления Windows"));
             // The install date is turned into text using the current culture.
-            tempNtmb.AddChild(new NewTreeModelBase("Дата установки обновления", info.Date.ToString(), "Обновления Windows"));
-            return tempNtmb;
+            updateModel.AddChild(new NewTreeModelBase("Дата установки обновления", info.Date.ToString(), "Обновления Windows"));
+            return updateModel;
         }
     }
 }
