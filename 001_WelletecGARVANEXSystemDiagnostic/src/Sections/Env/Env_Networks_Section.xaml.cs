@@ -76,44 +76,44 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
         {
             // Both arguments must be Env_Networks_Section instances; every node of one is checked
             // against every node of the other.
-            foreach (var item in (o1 as Env_Networks_Section).SectionTree)
+            foreach (var leftNode in (o1 as Env_Networks_Section).SectionTree)
             {
-                foreach (var i in (o2 as Env_Networks_Section).SectionTree)
+                foreach (var rightNode in (o2 as Env_Networks_Section).SectionTree)
                 {
                     // The equality test is the == operator on NetworkInfo, applied to the whole
                     // adapter record.
-                    if (item.DataContext as NetworkInfo == i.DataContext as NetworkInfo)
+                    if (leftNode.DataContext as NetworkInfo == rightNode.DataContext as NetworkInfo)
                     {
-                        item.Tint = compareResult.eqv;
-                        i.Tint = compareResult.eqv;
-                    } else if (item.Tint != compareResult.eqv && i.Tint != compareResult.eqv) {
-                        item.Tint = compareResult.noEqv;
-                        i.Tint = compareResult.noEqv;
+                        leftNode.Tint = compareResult.eqv;
+                        rightNode.Tint = compareResult.eqv;
+                    } else if (leftNode.Tint != compareResult.eqv && rightNode.Tint != compareResult.eqv) {
+                        leftNode.Tint = compareResult.noEqv;
+                        rightNode.Tint = compareResult.noEqv;
                     }
 
                     // Only the rows of one label of the same adapter are compared.
-                    if (item.Header != i.Header) continue;
-                    foreach (var j in item.Items)
+                    if (leftNode.Header != rightNode.Header) continue;
+                    foreach (var leftRow in leftNode.Items)
                     {
-                        foreach (var k in i.Items)
+                        foreach (var rightRow in rightNode.Items)
                         {
-                            if (j.Header != k.Header) continue;
+                            if (leftRow.Header != rightRow.Header) continue;
                             // Each property row is expected to hold its value as the first child
                             // item; the value's ToString() text is what gets compared.
-                            TreeViewModel v1 = j.Items[0];
-                            TreeViewModel v2 = k.Items[0];
+                            TreeViewModel leftValue = leftRow.Items[0];
+                            TreeViewModel rightValue = rightRow.Items[0];
 
-                            if (v1.DataContext.ToString() == v2.DataContext.ToString())
+                            if (leftValue.DataContext.ToString() == rightValue.DataContext.ToString())
                             {
-                                j.Tint = compareResult.eqv;
-                                v1.Tint = compareResult.eqv;
-                                k.Tint = compareResult.eqv;
-                                v2.Tint = compareResult.eqv;
-                            } else if (j.Tint != compareResult.eqv && k.Tint != compareResult.eqv) {
-                                j.Tint = compareResult.noEqv;
-                                v1.Tint = compareResult.noEqv;
-                                k.Tint = compareResult.noEqv;
-                                v2.Tint = compareResult.noEqv;
+                                leftRow.Tint = compareResult.eqv;
+                                leftValue.Tint = compareResult.eqv;
+                                rightRow.Tint = compareResult.eqv;
+                                rightValue.Tint = compareResult.eqv;
+                            } else if (leftRow.Tint != compareResult.eqv && rightRow.Tint != compareResult.eqv) {
+                                leftRow.Tint = compareResult.noEqv;
+                                leftValue.Tint = compareResult.noEqv;
+                                rightRow.Tint = compareResult.noEqv;
+                                rightValue.Tint = compareResult.noEqv;
                             }
                         }
                     }
