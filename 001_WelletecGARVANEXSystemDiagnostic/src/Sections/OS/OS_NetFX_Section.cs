@@ -68,30 +68,30 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.OS
                         }
                     }
 
-                    foreach (TreeViewModel leftPackageApp in leftPackage.Items)
+                    foreach (TreeViewModel leftPackageProperty in leftPackage.Items)
                     {
-                        foreach (TreeViewModel rightPackageApp in rightPackage.Items)
+                        foreach (TreeViewModel rightPackageProperty in rightPackage.Items)
                         {
                             // Only the first child of each property node is compared, so every
                             // property node must have at least one child.
-                            TreeViewModel leftPackageLeftApp = leftPackageApp.Items[0];
-                            TreeViewModel rightPackageLeftApp = rightPackageApp.Items[0];
+                            TreeViewModel leftPackageValue = leftPackageProperty.Items[0];
+                            TreeViewModel rightPackageValue = rightPackageProperty.Items[0];
                             //если есть эквивалентные параметры
-                            if (leftPackageLeftApp.DataContext.ToString() == rightPackageLeftApp.DataContext.ToString())
+                            if (leftPackageValue.DataContext.ToString() == rightPackageValue.DataContext.ToString())
                             {
-                                leftPackageApp.Tint = compareResult.eqv;
-                                leftPackageLeftApp.Tint = compareResult.eqv;
-                                rightPackageApp.Tint = compareResult.eqv;
-                                rightPackageLeftApp.Tint = compareResult.eqv;
+                                leftPackageProperty.Tint = compareResult.eqv;
+                                leftPackageValue.Tint = compareResult.eqv;
+                                rightPackageProperty.Tint = compareResult.eqv;
+                                rightPackageValue.Tint = compareResult.eqv;
                             }
                             else
                             {
-                                if (leftPackageApp.Tint != compareResult.eqv && rightPackageApp.Tint != compareResult.eqv)
+                                if (leftPackageProperty.Tint != compareResult.eqv && rightPackageProperty.Tint != compareResult.eqv)
                                 {
-                                    leftPackageApp.Tint = compareResult.noEqv;
-                                    leftPackageLeftApp.Tint = compareResult.noEqv;
-                                    rightPackageApp.Tint = compareResult.noEqv;
-                                    rightPackageLeftApp.Tint = compareResult.noEqv;
+                                    leftPackageProperty.Tint = compareResult.noEqv;
+                                    leftPackageValue.Tint = compareResult.noEqv;
+                                    rightPackageProperty.Tint = compareResult.noEqv;
+                                    rightPackageValue.Tint = compareResult.noEqv;
                                 }
                             }
                         }
