@@ -68,17 +68,17 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
                     {
                         // Each registry section becomes an intermediate node, and its keys are
                         // built underneath it.
-                        TreeViewModel NewTree = new TreeViewModel(regtype.Name, itemDestination.intermediate)
+                        TreeViewModel RegTypeTree = new TreeViewModel(regtype.Name, itemDestination.intermediate)
                         {
                             DataContext = regtype,
                             IsExpanded = false,
                             Tag = 0
                         };
-                        Tree.Add(NewTree);
+                        Tree.Add(RegTypeTree);
                         
                         foreach (RegistryKeyInfo key in regtype.RegistryKeys)
                         {
-                            BuildRegistryKey(NewTree, key);
+                            BuildRegistryKey(RegTypeTree, key);
                         }
                     }
                 }
@@ -130,19 +130,19 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Env
             if (RegKey.RegistryValues.Count>0)
             {
                 // Создать в ключе ветвь со значениями
-                TreeViewModel Tree2 = new TreeViewModel("Значения", itemDestination.border)
+                TreeViewModel ValuesTree = new TreeViewModel("Значения", itemDestination.border)
                 {
                     DataContext = null,
                     IsExpanded = false
                 };
                     // Добавить ветвь в ключ
-                Tree.Add(Tree2);
+                Tree.Add(ValuesTree);
                 // Для каждого значения ключа выполняем добавления полок в ветвь "Значения"
-                foreach (RegistryItemInfo key in RegKey.RegistryValues)
+                foreach (RegistryItemInfo item in RegKey.RegistryValues)
                 {
                     // Each value becomes a leaf under a border node with a null DataContext.
                     // CompareKey relies on that null to treat the node as a value group.
-                    BuildRegistryItem(Tree2, key);
+                    BuildRegistryItem(ValuesTree, item);
                 }
             }
 
