@@ -77,39 +77,36 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections
         }
 
 
-        private void PaintCycle(dynamic o1, dynamic o2)
+        private void PaintCycle(dynamic CurrentNode, dynamic ComparedNode)
         {
-            dynamic CurrentNode = o1;
-            dynamic ComparedNode = o2;
-
             if (CurrentNode.HasItems && ComparedNode.HasItems)
             {
-                foreach (TreeViewModel cnci in CurrentNode.Items)
+                foreach (TreeViewModel currentChild in CurrentNode.Items)
                 {
-                    foreach (TreeViewModel cnco in ComparedNode.Items)
+                    foreach (TreeViewModel comparedChild in ComparedNode.Items)
                     {
                         // Nodes match when their DataContext values are equal, so equal events
                         // from two separately loaded reports are coloured as equal.
-                        if (Equals(cnci.DataContext, cnco.DataContext))
+                        if (Equals(currentChild.DataContext, comparedChild.DataContext))
                         {
-                            cnci.Tint = compareResult.eqv;
-                            cnco.Tint = compareResult.eqv;
+                            currentChild.Tint = compareResult.eqv;
+                            comparedChild.Tint = compareResult.eqv;
                         }
                         else
                         {
                             // Once a node has been marked equal against any partner, later
                             // mismatches in the all-pairs loop must not overwrite it; only nodes
                             // still unmatched are marked different.
-                            if (cnci.Tint != compareResult.eqv && cnco.Tint != compareResult.eqv)
+                            if (currentChild.Tint != compareResult.eqv && comparedChild.Tint != compareResult.eqv)
                             {
-                                cnci.Tint = compareResult.noEqv;
-                                cnco.Tint = compareResult.noEqv;
+                                currentChild.Tint = compareResult.noEqv;
+                                comparedChild.Tint = compareResult.noEqv;
                             }
                         }
 
                         // Every pair of children is compared recursively, so the work grows with
                         // the product of the child counts at each level.
-                        PaintCycle(cnci, cnco);
+                        PaintCycle(currentChild, comparedChild);
                     }
                 }
             }
