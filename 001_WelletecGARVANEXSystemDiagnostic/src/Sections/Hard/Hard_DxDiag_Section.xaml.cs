@@ -69,9 +69,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
                 {
                     // Text and other non-element children show their InnerText, so a value such as
                     // "1920" becomes a leaf header of its own.
-                    TreeViewModel Newtree = new TreeViewModel() { Header = (child.NodeType == XmlNodeType.Element ? child.Name : child.InnerText), IsExpanded = true, Tag = Tag };
-                    TreeNode.Add(Newtree);
-                    BuildNodes(Newtree, child, Tag+1);
+                    TreeViewModel ChildTree = new TreeViewModel() { Header = (child.NodeType == XmlNodeType.Element ? child.Name : child.InnerText), IsExpanded = true, Tag = Tag };
+                    TreeNode.Add(ChildTree);
+                    BuildNodes(ChildTree, child, Tag+1);
                 }
             }
         }

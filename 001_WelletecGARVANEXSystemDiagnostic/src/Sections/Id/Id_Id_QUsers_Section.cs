@@ -31,8 +31,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Id
         {
             if (Context != null)
             {
-                List<QUserInfo> quser = Context as List<QUserInfo>;
-                foreach (QUserInfo QUser in quser)
+                List<QUserInfo> qusers = Context as List<QUserInfo>;
+                foreach (QUserInfo QUser in qusers)
                 {
                     TreeViewModel model = new TreeViewModel() { DataContext = QUser, Header = QUser.UserName, IsExpanded = false };
 

@@ -27,12 +27,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.OS
 
                 foreach (NetFXInfo package in PackagesInfo)
                 {
-                    TreeViewModel Package = new TreeViewModel() { DataContext = package, Header = package.Name, IsExpanded = false};
+                    TreeViewModel PackageNode = new TreeViewModel() { DataContext = package, Header = package.Name, IsExpanded = false};
 
-                    BuildTreeView.BuildPropertyItem(Package, "Название пакета", package.Name, true);
-                    BuildTreeView.BuildPropertyItem(Package, "Версия пакета", package.Version, true);
+                    BuildTreeView.BuildPropertyItem(PackageNode, "Название пакета", package.Name, true);
+                    BuildTreeView.BuildPropertyItem(PackageNode, "Версия пакета", package.Version, true);
 
-                    SectionTree.Add(Package);
+                    SectionTree.Add(PackageNode);
                 }
             }
         }
