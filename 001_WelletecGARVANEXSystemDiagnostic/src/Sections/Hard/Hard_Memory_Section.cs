@@ -5,7 +5,7 @@ using Welletec.GARVANEX.SystemDiagnostic;
 namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
 {
     /// <summary>
-    /// Логика взаимодействия для Hard_Mahcine_Section.xaml
+    /// Логика взаимодействия для Hard_Memory_Section.xaml
     /// </summary>
     public partial class Hard_Memory_Section : SectionTemplate, IPaintTree
     {
@@ -53,8 +53,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticComparer.Sections.Hard
                     //если есть данная секция в другой секции
                     if (leftModelData.Header.ToString() == rightModelData.Header.ToString())
                     {
-                        TreeViewModel leftModelLeftData = leftModelData.Items[0] as TreeViewModel;
-                        TreeViewModel rightModelLeftData = rightModelData.Items[0] as TreeViewModel;
+                        TreeViewModel leftModelLeftData = leftModelData.Items[0];
+                        TreeViewModel rightModelLeftData = rightModelData.Items[0];
 
                         //если есть эквивалентные данные в данной секции (сравнивается первый фильтр)
                         if (leftModelLeftData.DataContext.ToString() == rightModelLeftData.DataContext.ToString())
