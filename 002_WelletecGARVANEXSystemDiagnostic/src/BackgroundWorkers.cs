@@ -106,17 +106,15 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
 
-                                // User is gathered before identification. Both EndTime stamps
-                                // below cast to TimeCollector, so both objects must derive from
-                                // it.
+                                // User is gathered before identification.
                                 RVM.Report.GetUser(out p1, out message1);
                                 RVM.Report.GetIdentificationInfo(out p2, out message2);
 
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
 
-                                ((TimeCollector)RVM.Report.Identification).EndTime = DateTime.Now;
-                                ((TimeCollector)RVM.Report.User).EndTime = DateTime.Now;
+                                RVM.Report.Identification.EndTime = DateTime.Now;
+                                RVM.Report.User.EndTime = DateTime.Now;
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
 

@@ -1555,9 +1555,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         {
             // The file name's time precision depends on how long collection took. If EndTime minus
             // StartTime is over 10 minutes, seconds are dropped; for example, a 12-minute run
-            // gives "HH-mm" and a 3-minute run gives "HH-mm-ss". The current report must be a
-            // TimeCollector, or this cast throws.
-            string dateTimeFormat = (((TimeCollector)App.Current.Services.GetService<ReportVM>().Report).EndTime - ((TimeCollector)App.Current.Services.GetService<ReportVM>().Report).StartTime).TotalMinutes > 10
+            // gives "HH-mm" and a 3-minute run gives "HH-mm-ss".
+            string dateTimeFormat = (App.Current.Services.GetService<ReportVM>().Report.EndTime - App.Current.Services.GetService<ReportVM>().Report.StartTime).TotalMinutes > 10
                         ? "yyyy-MM-dd_HH-mm"
                         : "yyyy-MM-dd_HH-mm-ss";
 

@@ -37,7 +37,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             InitializeComponent();
             // The window edits the ReportVM resolved from the app's services, so the flags it
             // writes land on that instance.
-            DataContext = (App.Current as App).Services.GetService<ReportVM>();
+            DataContext = App.Current.Services.GetService<ReportVM>();
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             // item or adds one, so a selection exists here.
             Report.SystemTime = Int64.Parse((SystemTimeCheckBox.SelectedItem as ComboBoxItem).Tag.ToString());
 
-            var vm = (App.Current as App).Services.GetService<MainVM>();
+            var vm = App.Current.Services.GetService<MainVM>();
             vm.SaveSettings();
             Close();
         }

@@ -170,7 +170,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             Clear(false);
             searchText.Text = "";
 
-            if (Window.GetWindow(this) as MainWindow is MainWindow main) main.SearchDeactivate(sender, null);
+            if (Window.GetWindow(this) is MainWindow main) main.SearchDeactivate(sender, null);
         }
 
 
