@@ -576,12 +576,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                   saveCancel = false;
                   // A null argument means no file was chosen. It is treated as a user cancel, not
                   // an error.
-                  string patch = e.Argument as string;
-                  if (patch != null)
+                  string filePath = e.Argument as string;
+                  if (filePath != null)
                   {
                       // The current path is recorded before writing. It is copied into
                       // Report.FilePath only on success, in the completion handler.
-                      App.CurrentReportFilePath = patch;
+                      App.CurrentReportFilePath = filePath;
                       Parallel.Invoke(
                       () =>
                       {
@@ -591,13 +591,13 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                               // in the view model are written.
                               if (RVM.GetAll)
                               {
-                                  XmlReport.CreateReport(RVM.Report, patch, Identification: true, OperatingSystem: true, Environment: true, Hardware: true, User: true, FileSystem: true, SystemLogs: true);
+                                  XmlReport.CreateReport(RVM.Report, filePath, Identification: true, OperatingSystem: true, Environment: true, Hardware: true, User: true, FileSystem: true, SystemLogs: true);
                               }
                               else
                               {
-                                  XmlReport.CreateReport(RVM.Report, patch, RVM.GetID, RVM.GetOS, RVM.GetENV, RVM.GetHARD, RVM.GetUSER, RVM.GetFILE, RVM.GetSYSTEM);
+                                  XmlReport.CreateReport(RVM.Report, filePath, RVM.GetID, RVM.GetOS, RVM.GetENV, RVM.GetHARD, RVM.GetUSER, RVM.GetFILE, RVM.GetSYSTEM);
                               }
-                              fileName = patch;
+                              fileName = filePath;
                               // Tells the progress branch to jump to 99 and stop ticking.
                               stop = true;
                           }
@@ -677,7 +677,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             openContainer.SetHandlers(
            (sender, e) =>
            {
-               string patch = e.Argument as string;
+               string filePath = e.Argument as string;
                // Reset on every run, so an earlier save or open does not leave a stale name.
                fileName = "";
                var stop = false;
@@ -691,8 +691,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                }
                else
                {
-                   if (patch != null)
-                       fileName = patch;
+                   if (filePath != null)
+                       fileName = filePath;
                }
                // An empty name means nothing to load, and this is reported as a cancel.
                if (fileName != "")

@@ -59,7 +59,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         /// This holds the path chosen in the last open or save dialog. It changes only when a
         /// dialog is confirmed, and it is passed to the worker that reads or writes the file.
         /// </summary>
-        private string patch = "";
+        private string filePath = "";
 
         public MainWindow()
         {
@@ -205,7 +205,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             if (OpenSaveDialog())
             {
                 SetEnabledTab(false);
-                Workers.StartWorker("SaveReport", patch);
+                Workers.StartWorker("SaveReport", filePath);
             }
         }
 
@@ -1405,7 +1405,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
 
         private void OpenExecuted(object sender, ExecutedRoutedEventArgs e)
         {
-            if (OpenLoadDialog()) Workers.StartWorker("OpenReport", patch);
+            if (OpenLoadDialog()) Workers.StartWorker("OpenReport", filePath);
         }
 
         private void LoadFromFileExecuted(object sender, ExecutedRoutedEventArgs e)
@@ -1431,7 +1431,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                 // The UI is disabled only after the dialog is confirmed, so cancelling leaves it
                 // usable.
                 SetEnabledTab(false);
-                Workers.StartWorker("OpenReport", patch);
+                Workers.StartWorker("OpenReport", filePath);
             }
         }
 
@@ -1546,7 +1546,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             loadDialog.FileName = "SD_Info";
             if (loadDialog.ShowDialog().Value)
             {
-                patch = loadDialog.FileName;
+                filePath = loadDialog.FileName;
                 return true;
             }
             return false;
@@ -1573,7 +1573,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                         : $"{System.Environment.MachineName}_{System.Environment.UserName}_{DateTime.Now.ToString(dateTimeFormat)}";
             if (saveDialog.ShowDialog().Value)
             {
-                patch = saveDialog.FileName;
+                filePath = saveDialog.FileName;
                 return true;
             }
             return false;
