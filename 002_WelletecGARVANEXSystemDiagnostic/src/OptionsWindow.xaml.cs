@@ -60,7 +60,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             Report.GetMD5 = ViewModel.GetMD5;
             // Each item's Tag holds the period as an Int64 string. WindowLoaded selects a matching
             // item or adds one, so a selection exists here.
-            Report.SystemTime = Int64.Parse((SystemTimeCheckBox.SelectedItem as ComboBoxItem).Tag.ToString());
+            Report.SystemTime = Int64.Parse((SystemTimeComboBox.SelectedItem as ComboBoxItem).Tag.ToString());
 
             var vm = App.Current.Services.GetService<MainVM>();
             vm.SaveSettings();
@@ -106,7 +106,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                     GetAllCheck.IsChecked = false;
                 else GetAllCheck.IsChecked = null;
 
-                foreach (var time in SystemTimeCheckBox.Items)
+                foreach (var time in SystemTimeComboBox.Items)
                 {
                     if (Report.SystemTime == Int64.Parse((time as ComboBoxItem).Tag.ToString()))
                         (time as ComboBoxItem).IsSelected = true;
@@ -114,8 +114,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
 
                 // The stored period matches no preset, so an extra item shows it. Pressing OK then
                 // keeps the value instead of losing it.
-                if (SystemTimeCheckBox.SelectedIndex == -1)
-                    SystemTimeCheckBox.Items.Add(new ComboBoxItem { Content = $"Другое время ({Translation.GetSystemTime(Report.SystemTime)})", Tag = Report.SystemTime.ToString(), IsSelected = true });
+                if (SystemTimeComboBox.SelectedIndex == -1)
+                    SystemTimeComboBox.Items.Add(new ComboBoxItem { Content = $"Другое время ({Translation.GetSystemTime(Report.SystemTime)})", Tag = Report.SystemTime.ToString(), IsSelected = true });
 
                 // The snapshot is taken only after every control is filled, so Cancel restores
                 // exactly what was shown.
