@@ -23,23 +23,23 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             if (parameter != null) queryStr = parameter.ToString().ToUpper();
             if (input == null || !input.ToUpper().Contains(queryStr))
             {
-                TextBlock textBlock1 = new TextBlock();
-                textBlock1.Inlines.Add(new Run(input));
-                return textBlock1;
+                TextBlock textBlock = new TextBlock();
+                textBlock.Inlines.Add(new Run(input));
+                return textBlock;
             }
             else
             {
                 // The capture group makes Regex.Split keep the matches as separate elements. For
                 // example, "abcABC" split on "B" gives "a", "b", "cA", "B", "C".
-                string[] searchPattern = Regex.Split(input, string.Format("({0})", Regex.Escape(queryStr)), RegexOptions.IgnoreCase);
-                if (searchPattern.Any())
+                string[] parts = Regex.Split(input, string.Format("({0})", Regex.Escape(queryStr)), RegexOptions.IgnoreCase);
+                if (parts.Any())
                 {
                     TextBlock textBlock = new TextBlock();
                     textBlock.TextWrapping = System.Windows.TextWrapping.Wrap;
 
                     if (input != null)
                     {
-                        foreach (var str in searchPattern)
+                        foreach (var str in parts)
                         {
                             // Both sides are upper-cased, so "b" and "B" are highlighted alike.
                             if (str.ToUpper() == queryStr)
