@@ -592,7 +592,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             // section are dropped. Then Selected is raised, so the tab's Selected handler sees
             // empty content and starts its worker again.
             tab.Content = null;
-            RoutedEventArgs routedEventArgs;
             switch (tab.Name)
             {
                 case "IDComTab":
@@ -694,8 +693,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                 default:
                     break;
             }
-            routedEventArgs = new RoutedEventArgs(Selector.SelectedEvent);
-            tab.RaiseEvent(routedEventArgs);
+            tab.RaiseEvent(new RoutedEventArgs(Selector.SelectedEvent));
         }
 
         private void CompareReportsClick(object sender, RoutedEventArgs e)
@@ -765,11 +763,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         {
             // EnsureHandle creates the window handle if it does not exist yet, so this also works
             // before the window is shown. A null window handle with the "default to primary" flag
-            // returns the primary monitor, which the nearest monitor is then compared against.
+            // returns the primary monitor, which is shown next to the nearest one.
             IntPtr hwnd = new WindowInteropHelper(this).EnsureHandle();
             IntPtr monitor = NativeMethods.MonitorFromWindow(hwnd, NativeMethods.MONITOR_DEFAULTTONEAREST);
             IntPtr primaryMonitor = NativeMethods.MonitorFromWindow(IntPtr.Zero, NativeMethods.MONITOR_DEFAULTTOPRIMARY);
-            bool isPrimary = monitor == primaryMonitor;
             MessageBox.Show("Монитор: " + monitor.ToString() + "  Primary " + primaryMonitor.ToString());
         }
 
