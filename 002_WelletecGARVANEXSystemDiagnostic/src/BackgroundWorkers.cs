@@ -2215,9 +2215,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           // GetDxDiag runs as its own task, and this branch blocks until it
                           // finishes. Validation therefore always sees the completed DxDiag data.
-                          var task1 = new Task(App.Current.Services.GetService<ReportVM>().Report.Hardware.GetDxDiag);
-                          task1.Start();
-                          task1.Wait(); 
+                          var dxDiagTask = new Task(App.Current.Services.GetService<ReportVM>().Report.Hardware.GetDxDiag);
+                          dxDiagTask.Start();
+                          dxDiagTask.Wait(); 
                           window.Dispatcher.Invoke(() => { warningVM.Add(App.Current.Services.GetService<ReportVM>().Report.Hardware.DxDiag.Validate()); });
                           stop = true;
                       },
