@@ -170,7 +170,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                 var SL = new Regex(@"^(\/s)(ystemlog)?$");
                 var MD5Key = new Regex(@"^(\/m)(d5)?$");
 
-                args = Array.ConvertAll<string, string>(args, a => a.Trim(new char[1] { '"' }));
+                args = Array.ConvertAll(args, a => a.Trim('"'));
 
                 // /x is required in silent mode; without it the application exits with code -2 and
                 // builds nothing.
