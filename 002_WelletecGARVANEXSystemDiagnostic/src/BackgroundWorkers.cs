@@ -106,17 +106,15 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
 
-                                // User is gathered before identification. Both EndTime stamps
-                                // below cast to TimeCollector, so both objects must derive from
-                                // it.
+                                // User is gathered before identification.
                                 RVM.Report.GetUser(out p1, out message1);
                                 RVM.Report.GetIdentificationInfo(out p2, out message2);
 
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
 
-                                ((TimeCollector)RVM.Report.Identification).EndTime = DateTime.Now;
-                                ((TimeCollector)RVM.Report.User).EndTime = DateTime.Now;
+                                RVM.Report.Identification.EndTime = DateTime.Now;
+                                RVM.Report.User.EndTime = DateTime.Now;
                                 /// выставление приостановки процесса
                                 Window.PauseEvent.WaitOne();
 
@@ -578,12 +576,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                   saveCancel = false;
                   // A null argument means no file was chosen. It is treated as a user cancel, not
                   // an error.
-                  string patch = e.Argument as string;
-                  if (patch != null)
+                  string filePath = e.Argument as string;
+                  if (filePath != null)
                   {
                       // The current path is recorded before writing. It is copied into
                       // Report.FilePath only on success, in the completion handler.
-                      App.CurrentReportFilePath = patch;
+                      App.CurrentReportFilePath = filePath;
                       Parallel.Invoke(
                       () =>
                       {
@@ -593,13 +591,13 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                               // in the view model are written.
                               if (RVM.GetAll)
                               {
-                                  XmlReport.CreateReport(RVM.Report, patch, Identification: true, OperatingSystem: true, Environment: true, Hardware: true, User: true, FileSystem: true, SystemLogs: true);
+                                  XmlReport.CreateReport(RVM.Report, filePath, Identification: true, OperatingSystem: true, Environment: true, Hardware: true, User: true, FileSystem: true, SystemLogs: true);
                               }
                               else
                               {
-                                  XmlReport.CreateReport(RVM.Report, patch, RVM.GetID, RVM.GetOS, RVM.GetENV, RVM.GetHARD, RVM.GetUSER, RVM.GetFILE, RVM.GetSYSTEM);
+                                  XmlReport.CreateReport(RVM.Report, filePath, RVM.GetID, RVM.GetOS, RVM.GetENV, RVM.GetHARD, RVM.GetUSER, RVM.GetFILE, RVM.GetSYSTEM);
                               }
-                              fileName = patch;
+                              fileName = filePath;
                               // Tells the progress branch to jump to 99 and stop ticking.
                               stop = true;
                           }
@@ -679,7 +677,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             openContainer.SetHandlers(
            (sender, e) =>
            {
-               string patch = e.Argument as string;
+               string filePath = e.Argument as string;
                // Reset on every run, so an earlier save or open does not leave a stale name.
                fileName = "";
                var stop = false;
@@ -693,8 +691,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                }
                else
                {
-                   if (patch != null)
-                       fileName = patch;
+                   if (filePath != null)
+                       fileName = filePath;
                }
                // An empty name means nothing to load, and this is reported as a cancel.
                if (fileName != "")
@@ -2217,9 +2215,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                       {
                           // GetDxDiag runs as its own task, and this branch blocks until it
                           // finishes. Validation therefore always sees the completed DxDiag data.
-                          var task1 = new Task(App.Current.Services.GetService<ReportVM>().Report.Hardware.GetDxDiag);
-                          task1.Start();
-                          task1.Wait(); 
+                          var dxDiagTask = new Task(App.Current.Services.GetService<ReportVM>().Report.Hardware.GetDxDiag);
+                          dxDiagTask.Start();
+                          dxDiagTask.Wait(); 
                           window.Dispatcher.Invoke(() => { warningVM.Add(App.Current.Services.GetService<ReportVM>().Report.Hardware.DxDiag.Validate()); });
                           stop = true;
                       },

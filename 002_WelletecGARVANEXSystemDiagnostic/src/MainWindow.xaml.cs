@@ -59,7 +59,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         /// This holds the path chosen in the last open or save dialog. It changes only when a
         /// dialog is confirmed, and it is passed to the worker that reads or writes the file.
         /// </summary>
-        private string patch = "";
+        private string filePath = "";
 
         public MainWindow()
         {
@@ -205,7 +205,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             if (OpenSaveDialog())
             {
                 SetEnabledTab(false);
-                Workers.StartWorker("SaveReport", patch);
+                Workers.StartWorker("SaveReport", filePath);
             }
         }
 
@@ -592,7 +592,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             // section are dropped. Then Selected is raised, so the tab's Selected handler sees
             // empty content and starts its worker again.
             tab.Content = null;
-            RoutedEventArgs routedEventArgs;
             switch (tab.Name)
             {
                 case "IDComTab":
@@ -694,8 +693,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                 default:
                     break;
             }
-            routedEventArgs = new RoutedEventArgs(Selector.SelectedEvent);
-            tab.RaiseEvent(routedEventArgs);
+            tab.RaiseEvent(new RoutedEventArgs(Selector.SelectedEvent));
         }
 
         private void CompareReportsClick(object sender, RoutedEventArgs e)
@@ -765,11 +763,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         {
             // EnsureHandle creates the window handle if it does not exist yet, so this also works
             // before the window is shown. A null window handle with the "default to primary" flag
-            // returns the primary monitor, which the nearest monitor is then compared against.
+            // returns the primary monitor, which is shown next to the nearest one.
             IntPtr hwnd = new WindowInteropHelper(this).EnsureHandle();
             IntPtr monitor = NativeMethods.MonitorFromWindow(hwnd, NativeMethods.MONITOR_DEFAULTTONEAREST);
             IntPtr primaryMonitor = NativeMethods.MonitorFromWindow(IntPtr.Zero, NativeMethods.MONITOR_DEFAULTTOPRIMARY);
-            bool isPrimary = monitor == primaryMonitor;
             MessageBox.Show("Монитор: " + monitor.ToString() + "  Primary " + primaryMonitor.ToString());
         }
 
@@ -1405,7 +1402,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
 
         private void OpenExecuted(object sender, ExecutedRoutedEventArgs e)
         {
-            if (OpenLoadDialog()) Workers.StartWorker("OpenReport", patch);
+            if (OpenLoadDialog()) Workers.StartWorker("OpenReport", filePath);
         }
 
         private void LoadFromFileExecuted(object sender, ExecutedRoutedEventArgs e)
@@ -1431,7 +1428,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                 // The UI is disabled only after the dialog is confirmed, so cancelling leaves it
                 // usable.
                 SetEnabledTab(false);
-                Workers.StartWorker("OpenReport", patch);
+                Workers.StartWorker("OpenReport", filePath);
             }
         }
 
@@ -1546,7 +1543,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
             loadDialog.FileName = "SD_Info";
             if (loadDialog.ShowDialog().Value)
             {
-                patch = loadDialog.FileName;
+                filePath = loadDialog.FileName;
                 return true;
             }
             return false;
@@ -1555,9 +1552,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
         {
             // The file name's time precision depends on how long collection took. If EndTime minus
             // StartTime is over 10 minutes, seconds are dropped; for example, a 12-minute run
-            // gives "HH-mm" and a 3-minute run gives "HH-mm-ss". The current report must be a
-            // TimeCollector, or this cast throws.
-            string dateTimeFormat = (((TimeCollector)App.Current.Services.GetService<ReportVM>().Report).EndTime - ((TimeCollector)App.Current.Services.GetService<ReportVM>().Report).StartTime).TotalMinutes > 10
+            // gives "HH-mm" and a 3-minute run gives "HH-mm-ss".
+            string dateTimeFormat = (App.Current.Services.GetService<ReportVM>().Report.EndTime - App.Current.Services.GetService<ReportVM>().Report.StartTime).TotalMinutes > 10
                         ? "yyyy-MM-dd_HH-mm"
                         : "yyyy-MM-dd_HH-mm-ss";
 
@@ -1574,7 +1570,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop
                         : $"{System.Environment.MachineName}_{System.Environment.UserName}_{DateTime.Now.ToString(dateTimeFormat)}";
             if (saveDialog.ShowDialog().Value)
             {
-                patch = saveDialog.FileName;
+                filePath = saveDialog.FileName;
                 return true;
             }
             return false;
