@@ -55,9 +55,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             // property name.
             if (itm.PropertyName == row.PropName)
             {
-                var el = itm;
-                LicenseTable.SelectedItem = el;
-                LicenseTable.ScrollIntoView(el);
+                LicenseTable.SelectedItem = itm;
+                LicenseTable.ScrollIntoView(itm);
             }
         }
         #endregion

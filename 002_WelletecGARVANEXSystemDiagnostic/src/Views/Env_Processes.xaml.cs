@@ -144,10 +144,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             try
             {
                 ProcessInfo pr = row.TableRowContext as ProcessInfo;
-                object r = pr;
 
-                ProcList.SelectedItem = r;
-                ProcList.ScrollIntoView(r);
+                ProcList.SelectedItem = pr;
+                ProcList.ScrollIntoView(pr);
 
             }
             catch

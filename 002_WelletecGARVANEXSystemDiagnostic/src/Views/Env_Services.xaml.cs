@@ -129,10 +129,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             try
             {
                 ServiceInfo sv = row.TableRowContext as ServiceInfo;
-                object r = sv;
 
-                ServList.SelectedItem = r;
-                ServList.ScrollIntoView(r);
+                ServList.SelectedItem = sv;
+                ServList.ScrollIntoView(sv);
             }
             catch
             {

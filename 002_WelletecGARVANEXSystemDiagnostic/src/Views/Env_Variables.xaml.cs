@@ -51,9 +51,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             // object is the grid's own item, so SelectedItem can find it.
             if (prop.Name == row.PropHeader)
             {
-                object obj = prop;
-                VarList.SelectedItem = obj;
-                VarList.ScrollIntoView(obj);
+                VarList.SelectedItem = prop;
+                VarList.ScrollIntoView(prop);
             }
         }
     }

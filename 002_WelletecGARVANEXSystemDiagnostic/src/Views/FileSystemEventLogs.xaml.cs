@@ -83,11 +83,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                     {
                         EventLogList.SelectedValue = log;
                     }
-                    object si = item;
                     // Selection succeeds only if this EventInfo belongs to the current
                     // ItemsSource.
-                    EventList.SelectedItem = si;
-                    EventList.ScrollIntoView(si);
+                    EventList.SelectedItem = item;
+                    EventList.ScrollIntoView(item);
                 }
                 catch
                 {

@@ -53,9 +53,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             // selection unchanged.
             if (prop.PropertyName == row.PropName)
             {
-                object obj = prop;
-                BIOSTable.SelectedItem = obj;
-                BIOSTable.ScrollIntoView(obj);
+                BIOSTable.SelectedItem = prop;
+                BIOSTable.ScrollIntoView(prop);
             }
         }
     }

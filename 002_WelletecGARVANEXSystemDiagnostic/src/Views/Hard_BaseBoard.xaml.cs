@@ -47,9 +47,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 // the result.
                 if (d.PropertyName == row.PropName)
                 {
-                    object rowObj = d;
-                    BaseBoardTable.SelectedItem = rowObj;
-                    BaseBoardTable.ScrollIntoView(rowObj);
+                    BaseBoardTable.SelectedItem = d;
+                    BaseBoardTable.ScrollIntoView(d);
                 }
             }
         }

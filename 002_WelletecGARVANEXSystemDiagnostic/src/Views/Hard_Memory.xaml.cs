@@ -47,9 +47,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 // search result.
                 if (d.PropertyName == row.PropName)
                 {
-                    object rowObj = d;
-                    MemoryTable.SelectedItem = rowObj;
-                    MemoryTable.ScrollIntoView(rowObj);
+                    MemoryTable.SelectedItem = d;
+                    MemoryTable.ScrollIntoView(d);
                 }
             }
         }

@@ -118,7 +118,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                         var _document = Document;
                         var _textRange = new TextRange(_document.ContentStart, _document.ContentEnd);
                         var _paragraph = new Paragraph();
-                        var txt = _textRange.Text; _textRange.ClearAllProperties();
+                        _textRange.ClearAllProperties();
                         foreach (string word in words)
                         {
                             // A piece is highlighted when it equals the search string ignoring

@@ -55,9 +55,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             // saved in the result row.
             if (itm.PropertyName == row.PropName)
             {
-                var el = itm;
-                IDTable.SelectedItem = el;
-                IDTable.ScrollIntoView(el);
+                IDTable.SelectedItem = itm;
+                IDTable.ScrollIntoView(itm);
             }
         }
         #endregion

@@ -72,9 +72,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 // Unlike the property-table views, there is no PropName check: the row is found
                 // only by its context object.
                 QUserInfo itm = row.TableRowContext as QUserInfo;
-                var el = itm;
-                QUserList.SelectedItem = el;
-                QUserList.ScrollIntoView(el);
+                QUserList.SelectedItem = itm;
+                QUserList.ScrollIntoView(itm);
             }
             catch { MessageBox.Show("Не удается перейти к указанному элементу"); }
         }

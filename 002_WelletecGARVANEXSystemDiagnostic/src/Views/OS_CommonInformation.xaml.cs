@@ -39,9 +39,8 @@ public partial class OS_CommonInformation : UserControl, ISearched {
         // The grid item is selected only when its property name equals the row's PropName;
         // otherwise nothing happens.
         if (itemContext!.PropertyName == row.PropName) {
-            object findedItem = itemContext!;
-            OSComTable.SelectedItem = findedItem;
-            OSComTable.ScrollIntoView(findedItem);
+            OSComTable.SelectedItem = itemContext;
+            OSComTable.ScrollIntoView(itemContext);
             return;
         }
     }

@@ -41,9 +41,8 @@ public partial class OS_NetFX : UserControl, ISearched {
         // thrown.
         try {
             NetFXInfo? itemContext = row.TableRowContext as NetFXInfo;
-            object findedItem = itemContext!;
-            NetList.SelectedItem = findedItem;
-            NetList.ScrollIntoView(findedItem);
+            NetList.SelectedItem = itemContext;
+            NetList.ScrollIntoView(itemContext);
         } catch {
             MessageBox.Show("Не удается перейти к указанному элементу");
         }

@@ -63,9 +63,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             try
             {
                 ServerComponentInfo itm = row.TableRowContext as ServerComponentInfo;
-                var el = itm;
-                ServCompList.SelectedItem = el;
-                ServCompList.ScrollIntoView(el);
+                ServCompList.SelectedItem = itm;
+                ServCompList.ScrollIntoView(itm);
             }
             catch { MessageBox.Show("Не удается перейти к указанному элементу"); }
         }

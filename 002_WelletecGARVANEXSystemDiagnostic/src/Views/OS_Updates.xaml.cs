@@ -64,9 +64,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 {
                     // A context of another type becomes null.
                     var ri = row.TableRowContext as WindowsUpdateInfo;
-                    object obj = ri;
-                    UpdList.SelectedItem = obj;
-                    UpdList.ScrollIntoView(obj);
+                    UpdList.SelectedItem = ri;
+                    UpdList.ScrollIntoView(ri);
                 }
                 catch
                 {
