@@ -25,7 +25,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Tabs
         /// row's details even when it is already selected. A click whose source has no NetworkInfo
         /// context throws, and the error is only logged.
         /// </summary>
-        private void NetTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void NetTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

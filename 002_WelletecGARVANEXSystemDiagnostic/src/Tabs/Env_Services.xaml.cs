@@ -22,10 +22,10 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Tabs
 
 
         /// <summary>
-        /// Named for a double-click but attached to PreviewMouseDown, so every press on a cell
+        /// Attached to PreviewMouseDown, so every press on a cell
         /// shows that service's details.
         /// </summary>
-        private void ServTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void ServTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

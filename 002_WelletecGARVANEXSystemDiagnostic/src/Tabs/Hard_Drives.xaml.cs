@@ -25,7 +25,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Tabs
         /// before the grid selects the row. OriginalSource is the cell TextBlock, whose DataContext
         /// is the row's HardDriveInfo.
         /// </summary>
-        private void HardDTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void HardDTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

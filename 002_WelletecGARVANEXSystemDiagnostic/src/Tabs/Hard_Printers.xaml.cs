@@ -24,7 +24,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Tabs
         /// Fires on PreviewMouseDown of a name cell, before the row is selected. The row's
         /// PrinterInfo is taken from the cell's DataContext.
         /// </summary>
-        private void PrintTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void PrintTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

@@ -24,7 +24,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Tabs
         /// Fires on PreviewMouseDown of a name cell, before the row is selected. The row's
         /// ProcessorInfo is taken from the cell's DataContext.
         /// </summary>
-        private void ProTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void ProTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

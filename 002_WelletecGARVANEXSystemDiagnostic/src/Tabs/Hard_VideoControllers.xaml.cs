@@ -23,11 +23,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Tabs
             VidList.ItemsSource = App.SDReport.Hardware.VideoControllers.OrderBy(c => c.Name);
         }
 
-        private void VidTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void VidTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {
-                // This runs on any mouse press in a name cell, not only on a double-click. A
+                // This runs on any mouse press in a name cell. A
                 // non-VideoControllerInfo DataContext throws here, and the error is logged.
                 VideoControllerInfo currentItem = (e.OriginalSource as FrameworkElement).DataContext as VideoControllerInfo;
                 VidShow.Text = currentItem.ToString();

@@ -23,11 +23,11 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         public NetworkVM ViewModel => (NetworkVM)DataContext;
 
         /// <summary>
-        /// Wired to each cell's PreviewMouseDown in the XAML, so it runs on every mouse press, not
-        /// only on double clicks. If the pressed element's DataContext is not a NetworkInfo, nt is
+        /// Wired to each cell's PreviewMouseDown in the XAML, so it runs on every mouse press.
+        /// If the pressed element's DataContext is not a NetworkInfo, nt is
         /// null and ToString throws; the error is only logged and the details text stays as it was.
         /// </summary>
-        private void NetTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void NetTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

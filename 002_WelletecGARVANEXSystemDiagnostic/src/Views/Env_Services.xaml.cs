@@ -27,7 +27,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         /// Wired to each cell's PreviewMouseDown, so it runs on every press. A DataContext that is
         /// not a ServiceInfo leaves sr null; the exception is only logged.
         /// </summary>
-        private void ServTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void ServTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

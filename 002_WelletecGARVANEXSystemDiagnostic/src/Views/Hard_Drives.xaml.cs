@@ -35,7 +35,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         /// <summary>
         /// Обработчик события нажатия мыши на элементе списка дисков.
         /// </summary>
-        private void HardDTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void HardDTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

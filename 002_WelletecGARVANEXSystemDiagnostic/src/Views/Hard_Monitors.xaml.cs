@@ -35,7 +35,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         /// <summary>
         /// Обработчик события нажатия мыши на элементе списка мониторов.
         /// </summary>
-        private void MonTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void MonTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

@@ -35,7 +35,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         /// <summary>
         /// Обработчик события нажатия мыши на элементе списка принтеров.
         /// </summary>
-        private void PrintTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void PrintTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

@@ -35,7 +35,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         /// <summary>
         /// Обработчик события нажатия мыши на элементе списка процессоров.
         /// </summary>
-        private void ProTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void ProTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {

@@ -23,7 +23,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         /// Hooked to PreviewMouseDown on every cell, so it runs on any click, even on the row
         /// already selected, where SelectionChanged does not fire.
         /// </summary>
-        private void VidTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void VidTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {
