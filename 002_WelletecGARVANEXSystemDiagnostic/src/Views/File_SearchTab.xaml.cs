@@ -23,7 +23,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         {
             bool NameMatch = false,
                  PathMatch = false,
-                 ChAngeDateMatch = false,
+                 ChangeDateMatch = false,
                  VersionMatch = false,
                  MD5Match = false;
 
@@ -41,12 +41,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                     VersionMatch = FileItem.Version.ToUpper().Contains(Patt);
 
                 if (FileItem.ChangeDate != default)
-                    ChAngeDateMatch = FileItem.ChangeDate.ToString(FileSystemVM.DateFormat).Contains(Pattern);
+                    ChangeDateMatch = FileItem.ChangeDate.ToString(FileSystemVM.DateFormat).Contains(Pattern);
                 if (FileItem.MD5 is not null)
                     MD5Match = FileItem.MD5.ToUpper().Contains(Patt);
 
             }
-            return NameMatch || PathMatch || ChAngeDateMatch || VersionMatch || MD5Match;
+            return NameMatch || PathMatch || ChangeDateMatch || VersionMatch || MD5Match;
         }
         private void SearchAllButtonClick(object sender, RoutedEventArgs e)
         {
