@@ -143,14 +143,14 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             if (Context != null)
             {
                 var context = Context as RegistryInfo;
-                TreeViewItem G = new TreeViewItem() { DataContext = context, Header = "Комплекс решений Нортекс", IsExpanded = true };
-                Tree.Items.Add(G);
+                TreeViewItem root = new TreeViewItem() { DataContext = context, Header = "Комплекс решений Нортекс", IsExpanded = true };
+                Tree.Items.Add(root);
                 foreach (var item in context.WelletecAppRegistrySections)
                 {
                     TreeViewItem Item = new TreeViewItem();
                     Item.Header = item.Name;
                     Item.DataContext = item;
-                    G.Items.Add(Item);
+                    root.Items.Add(Item);
                 }
             }
         }
@@ -187,12 +187,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             {
                 if (Tree.Items.Count != 0)
                 {
-                    var k = Tree.Items[0] as TreeViewItem;
-                    foreach (var i in k.Items)
+                    var root = Tree.Items[0] as TreeViewItem;
+                    foreach (var i in root.Items)
                     {
                         // Only the direct children of the root are searched.
-                        var arcr = (i as TreeViewItem).DataContext as WelletecAppRegistry;
-                        RegistrySearch.Text = arcr.ToString();
+                        var appRegistry = (i as TreeViewItem).DataContext as WelletecAppRegistry;
+                        RegistrySearch.Text = appRegistry.ToString();
                         var sc = StringContainer.SearchResults(RegistrySearch, text);
                         if (sc.Count > 0)
                         {
@@ -200,7 +200,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                             {
                                 // The row keeps the TreeViewItem itself, not its model, so Reflect
                                 // can select the node again.
-                                data.Data.Add(new(i, t, arcr.Name, $"{t.StringNumber}", t.StringText, "WelletecAppRegistry", "", ""));
+                                data.Data.Add(new(i, t, appRegistry.Name, $"{t.StringNumber}", t.StringText, "WelletecAppRegistry", "", ""));
                             }
                         }
                     }
