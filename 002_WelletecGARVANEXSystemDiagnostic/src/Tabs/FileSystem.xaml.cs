@@ -45,7 +45,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Tabs
             FileSearchTab.SearchDataGrid = FileList;
             // ToList copies the rows shown at this point. Later filter changes don't update it;
             // TreeSelectedItemChanged replaces it.
-            FileSearchTab.SearchItems = ((IEnumerable)FileList.Items).Cast<FileItemInfo>().ToList();
+            FileSearchTab.SearchItems = FileList.Items.Cast<FileItemInfo>().ToList();
 
             NewItem = Tree.Items[0] as TreeViewItem;
         }

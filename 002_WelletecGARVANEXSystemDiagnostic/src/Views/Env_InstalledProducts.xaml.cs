@@ -294,8 +294,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             // example, "office" finds "Microsoft Office".
             text = text.ToUpper();
             SearchResultContainer data = new SearchResultContainer();
-            List<TreeSearchItem> TreeTable = new List<TreeSearchItem>();
-            TreeTable = TreeSearchItem.BuildTreeTable(InstallView.Items, (TreeSearchItem?)null, "", 0);
+            List<TreeSearchItem> TreeTable = TreeSearchItem.BuildTreeTable(InstallView.Items, null, "", 0);
             // Every row whose Value contains the text is flagged. Only flagged rows become search
             // results.
             TreeTable.Where(t => t.Value.ToUpper().Contains(text)).ToList().ForEach(s => s.Suit = true);
