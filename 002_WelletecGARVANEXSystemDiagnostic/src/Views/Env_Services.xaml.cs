@@ -27,7 +27,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
         /// Wired to each cell's PreviewMouseDown, so it runs on every press. A DataContext that is
         /// not a ServiceInfo leaves sr null; the exception is only logged.
         /// </summary>
-        private void ServTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void ServTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -129,10 +129,9 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             try
             {
                 ServiceInfo sv = row.TableRowContext as ServiceInfo;
-                object r = sv;
 
-                ServList.SelectedItem = r;
-                ServList.ScrollIntoView(r);
+                ServList.SelectedItem = sv;
+                ServList.ScrollIntoView(sv);
             }
             catch
             {

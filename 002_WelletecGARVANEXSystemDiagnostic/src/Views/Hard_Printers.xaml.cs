@@ -11,31 +11,31 @@ using Microsoft.Extensions.DependencyInjection;
 namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
 {
     /// <summary>
-    /// Логика взаимодействия для Hard_Drives.xaml
+    /// Логика взаимодействия для Hard_Printers.xaml
     /// </summary>
-    public partial class Hard_Drives : UserControl, ISearched
+    public partial class Hard_Printers : UserControl, ISearched
     {
         /// <summary>
-        /// Модель представления для жёстких дисков.
+        /// Модель представления для принтера.
         /// </summary>
-        public HardDriveVM ViewModel => (HardDriveVM)this.DataContext;
+        public PrintersVM ViewModel => (PrintersVM)this.DataContext;
 
         /// <summary>
-        /// Конструктор класса страницы жёстких дисков.
+        /// Конструктор классов страницы принтеров.
         /// </summary>
-        public Hard_Drives()
+        public Hard_Printers()
         {
-            // The bindings in the XAML (HardDrives, ShowText) resolve against the view model set
-            // next. GetService returns null when HardDriveVM is not registered, and ViewModel is
+            // The bindings in the XAML (Printers, ShowText) resolve against the view model set
+            // next. GetService returns null when PrintersVM is not registered, and ViewModel is
             // then null too.
             InitializeComponent();
-            DataContext = App.Current.Services.GetService<HardDriveVM>();
+            DataContext = App.Current.Services.GetService<PrintersVM>();
         }
 
         /// <summary>
-        /// Обработчик события нажатия мыши на элементе списка дисков.
+        /// Обработчик события нажатия мыши на элементе списка принтеров.
         /// </summary>
-        private void HardDTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void PrintTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -43,8 +43,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 // press before the grid changes selection. Pressing a row that is already selected
                 // raises no SelectionChanged, so this handler is what refreshes the pane in that
                 // case. If the source is not a FrameworkElement, or its DataContext is not a
-                // HardDriveInfo, the null dereference lands in the catch and is only logged.
-                HardDriveInfo old_item = (e.OriginalSource as FrameworkElement).DataContext as HardDriveInfo;
+                // PrinterInfo, the null dereference lands in the catch and is only logged.
+                PrinterInfo old_item = (e.OriginalSource as FrameworkElement).DataContext as PrinterInfo;
                 ViewModel.ShowText = old_item.ToString();
             }
             catch (Exception ex)
@@ -52,22 +52,23 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 ReportLogger.SendLogMessage(GetType().Name + ": " + ex.Message + "\r\n" + ex.StackTrace + "\r\n", MessageTypes.Error);
             }
         }
-                
+
         /// <summary>
-        /// Обработчик события изменения выделения в списке дисков.
+        /// Обработчик события изменения выделения в списке принтеров.
         /// </summary>
-        private void HardDListSelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void PrintListSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             try
             {
                 // AddedItems is empty when the selection is cleared. The index then throws, the
                 // catch logs it, and ShowText keeps its previous text.
-                HardDriveInfo new_item = e.AddedItems[0] as HardDriveInfo;
+                PrinterInfo new_item = e.AddedItems[0] as PrinterInfo;
                 ViewModel.ShowText = new_item.ToString();
             }
             catch (Exception ex)
             {
                 ReportLogger.SendLogMessage(GetType().Name + ": " + ex.Message + "\r\n" + ex.StackTrace + "\r\n", MessageTypes.Error);
+
             }
         }
         
@@ -88,27 +89,27 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             //подсвечиваем элементы страницы
             ViewModel.SearchPattern = text;
             SearchResultContainer result = new SearchResultContainer();
-            // пробегаем по всем дискам
-            foreach (var hdd in ViewModel.HardDrives)
+            // пробегаем по всем
+            foreach (var el in ViewModel.Printers)
             {
                 // проверяем наличие поиска в самом элементе
-                string strItem = hdd.ToString();
+                string strItem = el.ToString();
                 // The item's ToString text is the gate, so a matching property whose text does not
-                // appear in ToString is never reported. An empty text matches every drive, and
+                // appear in ToString is never reported. An empty text matches every printer, and
                 // then the first property of each.
                 if (strItem.ToUpper().Contains(text))
                 {
                     //проверка в свойствах объекта
                     bool fnd = false;
-                    PropertyList item = new PropertyList(hdd, "Информация о жестком диске");
-                    foreach (var el in item.Data)
+                    PropertyList item = new PropertyList(el, "Информация о принтере");
+                    foreach (var el1 in item.Data)
                     {
-                        // The loop stops at the first matching property, so each drive yields at
+                        // The loop stops at the first matching property, so each printer yields at
                         // most one row.
-                        if (el.Header.ToUpper().Contains(text) || el.StrValue.ToUpper().Contains(text))
+                        if (el1.Header.ToUpper().Contains(text) || el1.StrValue.ToUpper().Contains(text))
                         {
                             fnd = true;
-                            result.Data.Add(new SearchResultRow(hdd, hdd.VolumeName, hdd.DeviceID, "", el.PropertyName, el.Header, el.StrValue));
+                            result.Data.Add(new SearchResultRow(el, el.Name, "", "", el1.PropertyName, el1.Header, el1.StrValue));
                             break;
                         }
                     }
@@ -120,17 +121,16 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                             // This runs when the match lies only in the ToString text. The row
                             // then carries the whole text, with the type name as the property
                             // name.
-                            result.Data.Add(new SearchResultRow(hdd, hdd.VolumeName, hdd.DeviceID, "", "HardDriveInfo", "Информация о жестком диске", strItem));
+                            result.Data.Add(new SearchResultRow(el, el.Name, "", "", "PrinterInfo", "Информация о принтере", strItem));
                         }
                     }
                 }
             }
             result.Renumeric();
             result.Data1Show = true;
-            // These headers repeat the column headers of the list in the XAML.
-            result.Header1 = "Устройство";
-            result.Data2Show = true;
-            result.Header2 = "ID устройства";
+            // Only the first column is turned on, to match the single Name column of the list. The
+            // other display flags keep the container's defaults.
+            result.Header1 = "Принтер";
             return result;
         }
 
@@ -155,12 +155,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
 
             try
             {
-                HardDriveInfo item = row.TableRowContext as HardDriveInfo;
+                PrinterInfo item = row.TableRowContext as PrinterInfo;
                 // Setting SelectedItem raises SelectionChanged, and its handler refreshes the
                 // details pane. Reselecting the current item raises nothing. A context that is not
-                // a HardDriveInfo casts to null, which clears the selection.
-                this.HardDList.SelectedItem = item;
-                this.HardDList.ScrollIntoView(item);
+                // a PrinterInfo casts to null, which clears the selection.
+                this.PrintList.SelectedItem = item;
+                this.PrintList.ScrollIntoView(item);
             }
             catch
             {

@@ -11,31 +11,31 @@ using Microsoft.Extensions.DependencyInjection;
 namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
 {
     /// <summary>
-    /// Логика взаимодействия для Hard_Printers.xaml
+    /// Логика взаимодействия для Hard_Monitors.xaml
     /// </summary>
-    public partial class Hard_Printers : UserControl, ISearched
+    public partial class Hard_Monitors : UserControl, ISearched
     {
         /// <summary>
-        /// Модель представления для принтера.
+        /// Модель представления для мониторов.
         /// </summary>
-        public PrintersVM ViewModel => (PrintersVM)this.DataContext;
+        public MonitorsVM ViewModel => (MonitorsVM)this.DataContext;
 
         /// <summary>
-        /// Конструктор классов страницы принтеров.
+        /// Конструктор класса страницы мониторов.
         /// </summary>
-        public Hard_Printers()
+        public Hard_Monitors()
         {
-            // The bindings in the XAML (Printers, ShowText) resolve against the view model set
-            // next. GetService returns null when PrintersVM is not registered, and ViewModel is
+            // The bindings in the XAML (Monitors, ShowText) resolve against the view model set
+            // next. GetService returns null when MonitorsVM is not registered, and ViewModel is
             // then null too.
             InitializeComponent();
-            DataContext = App.Current.Services.GetService<PrintersVM>();
+            DataContext = App.Current.Services.GetService<MonitorsVM>();
         }
 
         /// <summary>
-        /// Обработчик события нажатия мыши на элементе списка принтеров.
+        /// Обработчик события нажатия мыши на элементе списка мониторов.
         /// </summary>
-        private void PrintTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void MonTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -43,8 +43,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 // press before the grid changes selection. Pressing a row that is already selected
                 // raises no SelectionChanged, so this handler is what refreshes the pane in that
                 // case. If the source is not a FrameworkElement, or its DataContext is not a
-                // PrinterInfo, the null dereference lands in the catch and is only logged.
-                PrinterInfo old_item = (e.OriginalSource as FrameworkElement).DataContext as PrinterInfo;
+                // MonitorInfo, the null dereference lands in the catch and is only logged.
+                MonitorInfo old_item = (e.OriginalSource as FrameworkElement).DataContext as MonitorInfo;
                 ViewModel.ShowText = old_item.ToString();
             }
             catch (Exception ex)
@@ -52,25 +52,26 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 ReportLogger.SendLogMessage(GetType().Name + ": " + ex.Message + "\r\n" + ex.StackTrace + "\r\n", MessageTypes.Error);
             }
         }
-
+      
         /// <summary>
-        /// Обработчик события изменения выделения в списке принтеров.
+        /// Обработчик события изменения выделения в списке мониторов.
         /// </summary>
-        private void PrintListSelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void MonListSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             try
             {
                 // AddedItems is empty when the selection is cleared. The index then throws, the
                 // catch logs it, and ShowText keeps its previous text.
-                PrinterInfo new_item = e.AddedItems[0] as PrinterInfo;
+                MonitorInfo new_item = e.AddedItems[0] as MonitorInfo;
                 ViewModel.ShowText = new_item.ToString();
             }
             catch (Exception ex)
             {
                 ReportLogger.SendLogMessage(GetType().Name + ": " + ex.Message + "\r\n" + ex.StackTrace + "\r\n", MessageTypes.Error);
-
             }
         }
+        
+       
         
         /// <summary>
         /// Метод, выполняющий поиск заданных текстовых данных на данный странице.
@@ -89,27 +90,27 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             //подсвечиваем элементы страницы
             ViewModel.SearchPattern = text;
             SearchResultContainer result = new SearchResultContainer();
-            // пробегаем по всем
-            foreach (var el in ViewModel.Printers)
+            // пробегаем по всем мониторам
+            foreach (var mon in ViewModel.Monitors)
             {
                 // проверяем наличие поиска в самом элементе
-                string strItem = el.ToString();
+                string strItem = mon.ToString();
                 // The item's ToString text is the gate, so a matching property whose text does not
-                // appear in ToString is never reported. An empty text matches every printer, and
+                // appear in ToString is never reported. An empty text matches every monitor, and
                 // then the first property of each.
                 if (strItem.ToUpper().Contains(text))
                 {
                     //проверка в свойствах объекта
                     bool fnd = false;
-                    PropertyList item = new PropertyList(el, "Информация о принтере");
-                    foreach (var el1 in item.Data)
+                    PropertyList item = new PropertyList(mon, "Информация о мониторе");
+                    foreach (var el in item.Data)
                     {
-                        // The loop stops at the first matching property, so each printer yields at
+                        // The loop stops at the first matching property, so each monitor yields at
                         // most one row.
-                        if (el1.Header.ToUpper().Contains(text) || el1.StrValue.ToUpper().Contains(text))
+                        if (el.Header.ToUpper().Contains(text) || el.StrValue.ToUpper().Contains(text))
                         {
                             fnd = true;
-                            result.Data.Add(new SearchResultRow(el, el.Name, "", "", el1.PropertyName, el1.Header, el1.StrValue));
+                            result.Data.Add(new SearchResultRow(mon, mon.MonitorName, mon.MonitorId, "", el.PropertyName, el.Header, el.StrValue));
                             break;
                         }
                     }
@@ -121,16 +122,17 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                             // This runs when the match lies only in the ToString text. The row
                             // then carries the whole text, with the type name as the property
                             // name.
-                            result.Data.Add(new SearchResultRow(el, el.Name, "", "", "PrinterInfo", "Информация о принтере", strItem));
+                            result.Data.Add(new SearchResultRow(mon, mon.MonitorName, mon.MonitorId, "", "MonitorInfo", "Информация о мониторе", strItem));
                         }
                     }
                 }
             }
             result.Renumeric();
             result.Data1Show = true;
-            // Only the first column is turned on, to match the single Name column of the list. The
-            // other display flags keep the container's defaults.
-            result.Header1 = "Принтер";
+            // These headers repeat the column headers of the list in the XAML.
+            result.Header1 = "Монитор";
+            result.Data2Show = true;
+            result.Header2 = "ID устройства";
             return result;
         }
 
@@ -155,12 +157,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
 
             try
             {
-                PrinterInfo item = row.TableRowContext as PrinterInfo;
+                MonitorInfo item = row.TableRowContext as MonitorInfo;
                 // Setting SelectedItem raises SelectionChanged, and its handler refreshes the
                 // details pane. Reselecting the current item raises nothing. A context that is not
-                // a PrinterInfo casts to null, which clears the selection.
-                this.PrintList.SelectedItem = item;
-                this.PrintList.ScrollIntoView(item);
+                // a MonitorInfo casts to null, which clears the selection.
+                this.MonList.SelectedItem = item;
+                this.MonList.ScrollIntoView(item);
             }
             catch
             {

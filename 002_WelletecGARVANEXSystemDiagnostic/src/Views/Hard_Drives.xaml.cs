@@ -11,31 +11,31 @@ using Microsoft.Extensions.DependencyInjection;
 namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
 {
     /// <summary>
-    /// Логика взаимодействия для Hard_Monitors.xaml
+    /// Логика взаимодействия для Hard_Drives.xaml
     /// </summary>
-    public partial class Hard_Monitors : UserControl, ISearched
+    public partial class Hard_Drives : UserControl, ISearched
     {
         /// <summary>
-        /// Модель представления для мониторов.
+        /// Модель представления для жёстких дисков.
         /// </summary>
-        public MonitorsVM ViewModel => (MonitorsVM)this.DataContext;
+        public HardDriveVM ViewModel => (HardDriveVM)this.DataContext;
 
         /// <summary>
-        /// Конструктор класса страницы мониторов.
+        /// Конструктор класса страницы жёстких дисков.
         /// </summary>
-        public Hard_Monitors()
+        public Hard_Drives()
         {
-            // The bindings in the XAML (Monitors, ShowText) resolve against the view model set
-            // next. GetService returns null when MonitorsVM is not registered, and ViewModel is
+            // The bindings in the XAML (HardDrives, ShowText) resolve against the view model set
+            // next. GetService returns null when HardDriveVM is not registered, and ViewModel is
             // then null too.
             InitializeComponent();
-            DataContext = App.Current.Services.GetService<MonitorsVM>();
+            DataContext = App.Current.Services.GetService<HardDriveVM>();
         }
 
         /// <summary>
-        /// Обработчик события нажатия мыши на элементе списка мониторов.
+        /// Обработчик события нажатия мыши на элементе списка дисков.
         /// </summary>
-        private void MonTextItemMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void HardDTextItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -43,8 +43,8 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 // press before the grid changes selection. Pressing a row that is already selected
                 // raises no SelectionChanged, so this handler is what refreshes the pane in that
                 // case. If the source is not a FrameworkElement, or its DataContext is not a
-                // MonitorInfo, the null dereference lands in the catch and is only logged.
-                MonitorInfo old_item = (e.OriginalSource as FrameworkElement).DataContext as MonitorInfo;
+                // HardDriveInfo, the null dereference lands in the catch and is only logged.
+                HardDriveInfo old_item = (e.OriginalSource as FrameworkElement).DataContext as HardDriveInfo;
                 ViewModel.ShowText = old_item.ToString();
             }
             catch (Exception ex)
@@ -52,17 +52,17 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 ReportLogger.SendLogMessage(GetType().Name + ": " + ex.Message + "\r\n" + ex.StackTrace + "\r\n", MessageTypes.Error);
             }
         }
-      
+                
         /// <summary>
-        /// Обработчик события изменения выделения в списке мониторов.
+        /// Обработчик события изменения выделения в списке дисков.
         /// </summary>
-        private void MonListSelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void HardDListSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             try
             {
                 // AddedItems is empty when the selection is cleared. The index then throws, the
                 // catch logs it, and ShowText keeps its previous text.
-                MonitorInfo new_item = e.AddedItems[0] as MonitorInfo;
+                HardDriveInfo new_item = e.AddedItems[0] as HardDriveInfo;
                 ViewModel.ShowText = new_item.ToString();
             }
             catch (Exception ex)
@@ -70,8 +70,6 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                 ReportLogger.SendLogMessage(GetType().Name + ": " + ex.Message + "\r\n" + ex.StackTrace + "\r\n", MessageTypes.Error);
             }
         }
-        
-       
         
         /// <summary>
         /// Метод, выполняющий поиск заданных текстовых данных на данный странице.
@@ -90,27 +88,27 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             //подсвечиваем элементы страницы
             ViewModel.SearchPattern = text;
             SearchResultContainer result = new SearchResultContainer();
-            // пробегаем по всем мониторам
-            foreach (var mon in ViewModel.Monitors)
+            // пробегаем по всем дискам
+            foreach (var hdd in ViewModel.HardDrives)
             {
                 // проверяем наличие поиска в самом элементе
-                string strItem = mon.ToString();
+                string strItem = hdd.ToString();
                 // The item's ToString text is the gate, so a matching property whose text does not
-                // appear in ToString is never reported. An empty text matches every monitor, and
+                // appear in ToString is never reported. An empty text matches every drive, and
                 // then the first property of each.
                 if (strItem.ToUpper().Contains(text))
                 {
                     //проверка в свойствах объекта
                     bool fnd = false;
-                    PropertyList item = new PropertyList(mon, "Информация о мониторе");
+                    PropertyList item = new PropertyList(hdd, "Информация о жестком диске");
                     foreach (var el in item.Data)
                     {
-                        // The loop stops at the first matching property, so each monitor yields at
+                        // The loop stops at the first matching property, so each drive yields at
                         // most one row.
                         if (el.Header.ToUpper().Contains(text) || el.StrValue.ToUpper().Contains(text))
                         {
                             fnd = true;
-                            result.Data.Add(new SearchResultRow(mon, mon.MonitorName, mon.MonitorId, "", el.PropertyName, el.Header, el.StrValue));
+                            result.Data.Add(new SearchResultRow(hdd, hdd.VolumeName, hdd.DeviceID, "", el.PropertyName, el.Header, el.StrValue));
                             break;
                         }
                     }
@@ -122,7 +120,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
                             // This runs when the match lies only in the ToString text. The row
                             // then carries the whole text, with the type name as the property
                             // name.
-                            result.Data.Add(new SearchResultRow(mon, mon.MonitorName, mon.MonitorId, "", "MonitorInfo", "Информация о мониторе", strItem));
+                            result.Data.Add(new SearchResultRow(hdd, hdd.VolumeName, hdd.DeviceID, "", "HardDriveInfo", "Информация о жестком диске", strItem));
                         }
                     }
                 }
@@ -130,7 +128,7 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
             result.Renumeric();
             result.Data1Show = true;
             // These headers repeat the column headers of the list in the XAML.
-            result.Header1 = "Монитор";
+            result.Header1 = "Устройство";
             result.Data2Show = true;
             result.Header2 = "ID устройства";
             return result;
@@ -157,12 +155,12 @@ namespace Welletec.GARVANEX.SystemDiagnosticDesktop.Views
 
             try
             {
-                MonitorInfo item = row.TableRowContext as MonitorInfo;
+                HardDriveInfo item = row.TableRowContext as HardDriveInfo;
                 // Setting SelectedItem raises SelectionChanged, and its handler refreshes the
                 // details pane. Reselecting the current item raises nothing. A context that is not
-                // a MonitorInfo casts to null, which clears the selection.
-                this.MonList.SelectedItem = item;
-                this.MonList.ScrollIntoView(item);
+                // a HardDriveInfo casts to null, which clears the selection.
+                this.HardDList.SelectedItem = item;
+                this.HardDList.ScrollIntoView(item);
             }
             catch
             {
